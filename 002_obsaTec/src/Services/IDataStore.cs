@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace obsaTec.Services
+{
+    /// <summary>
+    /// Get and delete take a string id. Add and update take the whole item.
+    /// </summary>
+    public interface IDataStore<T>
+    {
+        Task<bool> AddItemAsync(T item);
+
+        Task<bool> UpdateItemAsync(T item);
+
+        Task<bool> DeleteItemAsync(string id);
+
+        Task<T> GetItemAsync(string id);
+
+        Task<IEnumerable<T>> GetItemsAsync(bool forceRefresh = false);
+
+    }
+}

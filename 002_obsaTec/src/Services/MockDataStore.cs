@@ -1,0 +1,8 @@
+using obsaTec.Models;
+
+namespace obsaTec.Services
+{
+    public partial class MockDataStore : IDataStore<Item>
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using Core;
+using obsaTec.CustomLayouts;
+using obsaTec.Views;
+using Xamarin.Forms;
+
+
+namespace obsaTec.ViewModels
+{
+    public class VideodomophoneTabViewModel : CoreViewModel, ICarouselViewModel
+    {
+        public readonly string Title = TranslateCommon.GetString("VidPhone");
+
+        /// <summary>
+        /// Each read creates a new view.
+        /// </summary>
+        public ContentView View => new VideoPhoneTabView();
+    }
+}

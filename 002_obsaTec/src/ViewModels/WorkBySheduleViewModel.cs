@@ -1,0 +1,12 @@
+using Core;
+
+namespace obsaTec.ViewModels
+{
+ public   class WorkBySheduleViewModel : CoreViewModel
+    {
+        public WorkBySheduleViewModel ()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Core.Services
+{
+    public interface IBranchService
+    {
+        void Logout();
+    }
+}
