@@ -62,7 +62,7 @@ namespace Core.Services
 
             //reload additional data
             var data = (JObject)json["AdditionalInfo"];
-            AdditionalInfo = data.ToDictionary(pair => pair.Key, pair => (string)pair.Value);
+            AdditionalInfo = data.ToDictionary<KeyValuePair<string, JToken>, string, string>(pair => pair.Key, pair => (string)pair.Value);
         }
 
         void loadAllData(IDictionary pushData)

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using Xamarin.Forms;
+
+namespace Xam.Forms.Labs.Mvvm
+{
+    /// <summary>
+    /// Makes the page registered for a view model type, bound to its view model.
+    /// </summary>
+    public static class ViewFactory
+    {
+        static readonly Dictionary<Type, Type> pages = new Dictionary<Type, Type>();
+
+        public static void Register<TView, TViewModel>() where TView : Page where TViewModel : ViewModel
+        {
+            pages[typeof(TViewModel)] = typeof(TView);
+        }
+
+        public static Page CreatePage<TViewModel>(Action<TViewModel, Page> init = null) where TViewModel : ViewModel
+        {
+            var vm = (TViewModel)Activator.CreateInstance(typeof(TViewModel));
+            var page = Bind(vm);
+            init?.Invoke(vm, page);
+            return page;
+        }
+
+        public static Page CreatePage<TViewModel>(TViewModel vm) where TViewModel : ViewModel
+        {
+            return Bind(vm);
+        }
+
+        static Page Bind(ViewModel vm)
+        {
+            if (!pages.TryGetValue(vm.GetType(), out var pageType))
+                throw new InvalidOperationException("No page is registered for " + vm.GetType().Name);
+
+            var page = (Page)Activator.CreateInstance(pageType);
+            vm.Navigation = new ViewModelNavigation(page);
+            page.BindingContext = vm;
+            return page;
+        }
+    }
+}
