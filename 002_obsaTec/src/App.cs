@@ -20,6 +20,7 @@ using Core.Models;
 using obsaTec.Models;
 using Core.Services;
 using obsaTec.Models.Enums;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec
 {

@@ -62,7 +62,7 @@ namespace obsaTec
                     case ConfigEnvironment.Debug:
                         host = Instance.HostConfig.DebugHost;
                         break;
-                    case ConfigEnvironment.Quaritro:
+                    case ConfigEnvironment.SmartRU:
                         host = Instance.HostConfig.QuaritroHost;
                         break;
                 }

@@ -48,11 +48,11 @@ namespace obsaTec.Database
             DataManager<TemperatureSensors>.Instance.CreateTable(CreateFlags.AutoIncPK);
             DataManager<Inputs>.Instance.CreateTable(CreateFlags.AutoIncPK);
             DataManager<Devices>.Instance.CreateTable(CreateFlags.AutoIncPK);
-            DataManager<Models.Settings>.Instance.CreateTable(CreateFlags.AutoIncPK);
+            DataManager<Settings6>.Instance.CreateTable(CreateFlags.AutoIncPK);
             DataManager<LogEvents>.Instance.CreateTable(CreateFlags.AutoIncPK);
             DataManager<AspNetUsers>.Instance.CreateTable(CreateFlags.AutoIncPK);
             DataManager<OutputAlarms>.Instance.CreateTable(CreateFlags.AutoIncPK);
-            DataManager<Models.Models.TemperatureSensors>.Instance.CreateTable(CreateFlags.AutoIncPK);
+            DataManager<Models.TemperatureSensors>.Instance.CreateTable(CreateFlags.AutoIncPK);
         }
 
         public static void CreateOrUpdateUser(AspNetUsers user)
@@ -81,7 +81,7 @@ namespace obsaTec.Database
             cf.CreateMap<Outputs, OutputState>();
             cf.CreateMap<TemperatureSensors, SensorState>();
             cf.CreateMap<Inputs, InputState>();
-            cf.CreateMap<Models.Settings, DeviceSettings>();
+            cf.CreateMap<Settings6, DeviceSettings>();
             cf.CreateMap<AspNetUsers, AccountInformation>();
             cf.CreateMap<OutputAlarms, OutputAlarm>();
             cf.CreateMap<Phones, Phone>();
@@ -91,7 +91,7 @@ namespace obsaTec.Database
             cf.CreateMap<OutputState, Outputs>();
             cf.CreateMap<SensorState, TemperatureSensors>();
             cf.CreateMap<InputState, Inputs>();
-            cf.CreateMap<DeviceSettings, Models.Settings>();
+            cf.CreateMap<DeviceSettings, Settings6>();
             cf.CreateMap<AccountInformation, AspNetUsers>();
             cf.CreateMap<OutputAlarm, OutputAlarms>();
             cf.CreateMap<Phone, Phones>();
@@ -117,22 +117,22 @@ namespace obsaTec.Database
 
         internal DeviceSettings GetDeviceSettings(int deviceId)
         {
-            return Mapper.Map<Models.Settings, DeviceSettings>(DataManager<Models.Settings>.Instance.FindEntry(x => x.DeviceId == deviceId));
+            return Mapper.Map<Settings6, DeviceSettings>(DataManager<Settings6>.Instance.FindEntry(x => x.DeviceId == deviceId));
         }
 
         internal void SaveDeviceSettings(int deviceId, DeviceSettings deviceSettings)
         {
-            var dbEntry = DataManager<Models.Settings>.Instance.FindEntry(x => x.DeviceId == deviceId);
+            var dbEntry = DataManager<Settings6>.Instance.FindEntry(x => x.DeviceId == deviceId);
             if (dbEntry == null)
             {
-                dbEntry = Mapper.Map<Models.Settings>(deviceSettings);
+                dbEntry = Mapper.Map<Settings6>(deviceSettings);
                 dbEntry.DeviceId = deviceId;
-                DataManager<Models.Settings>.Instance.InsertEntry(dbEntry);
+                DataManager<Settings6>.Instance.InsertEntry(dbEntry);
             }
             else
             {
                 Mapper.Map(deviceSettings, dbEntry);
-                DataManager<Models.Settings>.Instance.UpdateEntry(dbEntry);
+                DataManager<Settings6>.Instance.UpdateEntry(dbEntry);
             }
         }
 
@@ -678,7 +678,7 @@ namespace obsaTec.Database
             DataManager<TemperatureSensors>.Instance.DeleteAllEntries();
             DataManager<Inputs>.Instance.DeleteAllEntries();
             DataManager<Devices>.Instance.DeleteAllEntries();
-            DataManager<Models.Settings>.Instance.DeleteAllEntries();
+            DataManager<Settings6>.Instance.DeleteAllEntries();
             DataManager<LogEvents>.Instance.DeleteAllEntries();
             DataManager<AspNetUsers>.Instance.DeleteAllEntries();
         }

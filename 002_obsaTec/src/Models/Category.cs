@@ -1,5 +1,4 @@
 using Core;
-using Core.UtilityModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,6 +16,7 @@ using Core.Services;
 using Acr.UserDialogs;
 using Core.Logging;
 using Websockets;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.Services
 {

@@ -13,6 +13,7 @@ using Core.Logging;
 using Newtonsoft.Json;
 using obsaTec.Helpers;
 using Xam.Forms.Labs.Mvvm;
+using obsaTec.Enums;
 
 namespace obsaTec.ViewModels
 {
@@ -325,7 +326,7 @@ namespace obsaTec.ViewModels
 
                             switch (errorTypeInt)
                             {
-                                case (int) ValidateHelper.AddDeviceValidationError.ImeiCodeEmpty:
+                                case (int) ErrorCode.EmptyImei:
 
                                     if (string.IsNullOrEmpty(device.Number))
                                     {
@@ -335,7 +336,7 @@ namespace obsaTec.ViewModels
 
                                     break;
 
-                                case (int) ValidateHelper.AddDeviceValidationError.ImeiCodeLength:
+                                case (int) ErrorCode.ImeiNotFull:
 
                                     // Count needs a non-null Number; the IMEI check above has
                                     // already rejected bad input.
@@ -347,7 +348,7 @@ namespace obsaTec.ViewModels
 
                                     break;
 
-                                case (int) ValidateHelper.AddDeviceValidationError.ImeiCodeExists:
+                                case (int) ErrorCode.ImeiRepeat:
 
                                     // devices is loaded only on the SMS-only path, so on this path
                                     // it can still be null here.
@@ -359,7 +360,7 @@ namespace obsaTec.ViewModels
 
                                     break;
 
-                                case (int) ValidateHelper.AddDeviceValidationError.NameExists:
+                                case (int) ErrorCode.DeviceNameRepeat:
 
                                     if (devices.Any(d => d.Name == device.Name))
                                     {
@@ -369,7 +370,7 @@ namespace obsaTec.ViewModels
 
                                     break;
 
-                                case (int) ValidateHelper.AddDeviceValidationError.PasswordEmpty:
+                                case (int) ErrorCode.EmptyPassword:
 
                                     if (string.IsNullOrEmpty(device.Password))
                                     {
@@ -563,7 +564,7 @@ namespace obsaTec.ViewModels
 
                         switch (errorTypeInt)
                         {
-                            case (int) ValidateHelper.AddDeviceValidationError.ImeiCodeEmpty:
+                            case (int) ErrorCode.EmptyImei:
 
                                 if (string.IsNullOrEmpty(device.Number))
                                 {
@@ -573,7 +574,7 @@ namespace obsaTec.ViewModels
 
                                 break;
 
-                            case (int) ValidateHelper.AddDeviceValidationError.ImeiCodeLength:
+                            case (int) ErrorCode.ImeiNotFull:
 
                                 if (device.Number.Count() < 15)
                                 {
@@ -583,7 +584,7 @@ namespace obsaTec.ViewModels
 
                                 break;
 
-                            case (int) ValidateHelper.AddDeviceValidationError.ImeiCodeExists:
+                            case (int) ErrorCode.ImeiRepeat:
 
                                 if (devices.Any(d => d.Number == device.Number))
                                 {
@@ -593,7 +594,7 @@ namespace obsaTec.ViewModels
 
                                 break;
 
-                            case (int) ValidateHelper.AddDeviceValidationError.NameExists:
+                            case (int) ErrorCode.DeviceNameRepeat:
 
                                 if (devices.Any(d => d.Name == device.Name))
                                 {
@@ -603,7 +604,7 @@ namespace obsaTec.ViewModels
 
                                 break;
 
-                            case (int) ValidateHelper.AddDeviceValidationError.PasswordEmpty:
+                            case (int) ErrorCode.EmptyPassword:
 
                                 if (string.IsNullOrEmpty(device.Password))
                                 {

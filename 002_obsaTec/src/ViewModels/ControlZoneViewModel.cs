@@ -8,6 +8,7 @@ using obsaTec.Services;
 using obsaTec.Views.Components;
 using Xam.Forms.Labs.Mvvm;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.ViewModels
 {

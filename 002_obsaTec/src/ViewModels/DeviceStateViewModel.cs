@@ -10,6 +10,7 @@ using obsaTec.Models.SocketModels;
 using obsaTec.Services;
 using Xam.Forms.Labs.Mvvm;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.ViewModels
 {

@@ -2,7 +2,6 @@ using Core;
 using obsaTec.Database;
 using obsaTec.Database.Models;
 using obsaTec.Enums;
-using obsaTec.Helpers.PropertyHelper;
 using obsaTec.Models;
 using obsaTec.Models.Enums;
 using obsaTec.Models.SocketModels;

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.ViewModels
 {
@@ -165,7 +166,7 @@ namespace obsaTec.ViewModels
                     else if (item is InputState)
                     {
                         // InputType true means a wired input and false a wireless one.
-                        notified.Type = (item as InputState).InputType ? ItemType.WireInput : ItemType.WltInput;
+                        notified.Type = (item as InputState).InputType ? ItemType.WiredInput : ItemType.UnwiredInput;
                         notified.Status = (item as InputState).IsOn == SensorIsOn.On ? (item as InputState).NormStateName : (item as InputState).IsOn == SensorIsOn.Alarm ? (item as InputState).AlarmStateName : (item as InputState).IsOn == SensorIsOn.Off ? TranslateCommon.GetString("IsOff") : TranslateCommon.GetString("CheckState");
                         notified.Variant = (item as InputState).InputType ?
                             TranslateCommon.GetString("WiredInput") + "  " + item.Number :

@@ -17,6 +17,7 @@ using obsaTec.Models.SocketModels;
 using obsaTec.Services;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.ViewModels
 {

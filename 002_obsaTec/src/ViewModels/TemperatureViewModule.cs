@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using Xam.Forms.Labs.Mvvm;
 using obsaTec.Services;
-using obsaTec.Core;
 using Core;
 using obsaTec.Models;
 using Xamarin.Forms;
 using obsaTec.Database;
 using obsaTec.Views.Components;
 using System.Threading.Tasks;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.ViewModels
 {

@@ -1,7 +1,6 @@
 using Xam.Forms.Labs.Mvvm;
 using obsaTec.Services;
 using Xamarin.Forms;
-using obsaTec.Core;
 using obsaTec.Database;
 using Xam.Forms.Labs;
 using System.Windows.Input;

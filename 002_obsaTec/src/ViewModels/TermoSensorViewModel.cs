@@ -1,12 +1,10 @@
 using System;
-using Xam.Forms.Labs.Data;
 using Xam.Forms.Labs.Mvvm;
 using Xamarin.Forms;
 using obsaTec.Services;
 using obsaTec.Database;
 using System.Windows.Input;
 using Xam.Forms.Labs;
-using obsaTec.Core;
 using Core;
 using obsaTec.Database.Models;
 using obsaTec.Models;

@@ -7,12 +7,10 @@ using Xamarin.Forms;
 using Core;
 using obsaTec.Views.Components;
 using Xamarin.Forms.Internals;
-using obsaTec.Core;
 using System.Collections.Generic;
 using obsaTec.Models.SocketModels;
 using obsaTec.Helpers;
 using obsaTec;
-using Xam.Forms.Labs.Data;
 using obsaTec.Models.Enums;
 
 namespace obsaTec.ViewModels

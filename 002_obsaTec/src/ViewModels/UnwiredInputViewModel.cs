@@ -2,7 +2,6 @@ using obsaTec.Models;
 using System.Windows.Input;
 using obsaTec.Services;
 using Core;
-using obsaTec.Controls;
 using obsaTec.Enums;
 using obsaTec.Database.Models;
 using obsaTec.Database;

@@ -1,5 +1,4 @@
 using Core;
-using Core.DataSource;
 using Core.Models;
 using Core.Views;
 using obsaTec.Styles;

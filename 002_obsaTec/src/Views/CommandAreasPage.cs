@@ -7,6 +7,7 @@ using obsaTec.ViewModels;
 using obsaTec.Views.Components;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Device = Xamarin.Forms.Device;
 
 namespace obsaTec.Views
 {

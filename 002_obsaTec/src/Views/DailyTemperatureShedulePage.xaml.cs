@@ -1,6 +1,4 @@
 using Core.Views;
-using obsaTec.Controllers;
-using obsaTec.Infrastructure;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -18,7 +18,7 @@ namespace obsaTec.Views
         /// pushed into the entry through GetIMEIToField, cut to its first 15 characters.
         /// </summary>
         public static readonly BindableProperty IMEICodeProperty =
-            BindableProperty.Create("IMEICode", typeof(string), typeof(DeviceRegisterPage), "", BindingMode.OneWay, propertyChanged: (bindable, oldVal, newVal) => ((bindable as DeviceRegisterPage).GetIMEIToField((string)newVal)));
+            BindableProperty.Create("IMEICode", typeof(string), typeof(DeviceRegisterPage), "", BindingMode.OneWay, propertyChanged: (bindable, oldVal, newVal) => (bindable as DeviceRegisterPage).GetIMEIToField((string)newVal));
 
         public string IMEICode
         {

@@ -2,8 +2,6 @@ using obsaTec.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using obsaTec.Services;
-using obsaTec.Interfaces;
-using Core.Interfaces;
 using Core;
 using obsaTec.Models;
 using obsaTec.Styles;

@@ -56,7 +56,7 @@ namespace obsaTec.Views
                     if (tileCount >= tiles.Count)
                         break;
                     // Children.Add takes column then row, so y is the column and x the row here.
-                    ExitGrid.Children.Add(child: tiles[tileCount], y, x);
+                    ExitGrid.Children.Add(view: tiles[tileCount], y, x);
                     tileCount++;
                 }
             }

@@ -53,7 +53,7 @@ namespace obsaTec.Views
                     if (tileCount >= tiles.Count)
                         break;
                     // Column is y and row is x in this Children.Add overload.
-                    ExitGrid.Children.Add(child: tiles[tileCount], y, x);
+                    ExitGrid.Children.Add(view: tiles[tileCount], y, x);
                     tileCount++;
                 }
             }

@@ -67,7 +67,7 @@ namespace obsaTec.Views
                     if (tileCount >= tiles.Count)
                         break;
                     // Column is y and row is x in this Children.Add overload.
-                    GuardGrid.Children.Add(child: tiles[tileCount], y, x);
+                    GuardGrid.Children.Add(view: tiles[tileCount], y, x);
                     tileCount++;
                 }
             }

@@ -6,7 +6,6 @@ using Core;
 using Core.Views;
 using obsaTec.Helpers;
 using obsaTec.Models;
-using obsaTec.Resources;
 using obsaTec.Services;
 using obsaTec.Styles;
 using obsaTec.ViewModels;

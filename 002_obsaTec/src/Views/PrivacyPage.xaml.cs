@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Core;
-using Core.InfrastructureInterface;
 using obsaTec.Styles;
 
 

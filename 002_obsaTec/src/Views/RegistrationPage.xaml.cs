@@ -1,4 +1,3 @@
-using Core.Resources;
 using obsaTec.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

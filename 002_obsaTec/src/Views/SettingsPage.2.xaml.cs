@@ -11,13 +11,9 @@ using CheckBox = Core.Views.CheckBox;
 
 namespace obsaTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsPage : BasicObsaTecPage
     {
-        public SettingsPage()
-        {
-            InitializeComponent();
-        }
+        StackLayout SimChooser;
 
         /// <summary>
         /// Builds the whole page in code instead of XAML, so this replaces the generated

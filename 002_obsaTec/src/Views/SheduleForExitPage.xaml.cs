@@ -2,12 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using obsaTec.Views.Components;
 using Core.Models;
-using Core.Models.Enums;
 using AutoMapper;
 using obsaTec.ViewModels;
-using obsaTec.Constants.Enums;
-using Core.Models.StatusExitModels;
-using obsaTec.Tools;
 
 namespace obsaTec.Views
 {

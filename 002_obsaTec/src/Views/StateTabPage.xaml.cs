@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Core.ViewModels.MainMenu;
 
 namespace obsaTec.Views
 {

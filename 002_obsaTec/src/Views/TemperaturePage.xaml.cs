@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Network;
 using obsaTec.Views.Components;
 using obsaTec.Models;
-using obsaTec.Common;
 using obsaTec.Models.Enums;
 using obsaTec.ViewModels;
 using Xamarin.Forms;
@@ -13,8 +11,6 @@ using Core.Models;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Core;
-using Core.Router;
-using Core.Models.Validation;
 
 namespace obsaTec.Views
 {

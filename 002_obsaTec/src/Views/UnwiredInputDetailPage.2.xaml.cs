@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Core;
-using Core.Styles;
 using Core.Views;
 
 using CheckBox = Core.Views.CheckBox;
@@ -13,6 +12,9 @@ namespace obsaTec.Views
 {
     public partial class UnwiredInputDetailPage : BasicObsaTecPage
     {
+        UnwiredInputDetailPage BrowseItemsPage;
+        ExtendedPicker picker;
+
         /// <summary>
         /// Builds the page in code; bindings resolve against the page's BindingContext.
         /// </summary>

@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using obsaTec.Common;
 using Core.Views;
-using Core.SmartPhone.VideoTalk;
 using Core;
 
 namespace obsaTec.Views

@@ -1,10 +1,7 @@
-using obsaTec.Interfaces;
 using obsaTec.Models;
 using System.Globalization;
 using Core;
 using Core.Views;
-using obsaTec.API;
-using obsaTec.REST;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -15,6 +12,9 @@ namespace obsaTec.Views
 {
     public partial class WiredInputDetailsPage : BasicObsaTecPage
     {
+        WiredInputDetailsPage BrowseItemsPage;
+        ExtendedPicker picker;
+
         /// <summary>
         /// Builds the page in code; exit 1 binds unsuffixed properties, exits 2–4 append "2"–"4",
         /// and checkbox rows bind prefix plus 1–8.

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Core;
 using System.Collections.Generic;
-using obsaTec.Managers;
 using obsaTec.Models;
 using obsaTec.Models.Enums;
 using obsaTec.ViewModels;

@@ -1,5 +1,4 @@
 using Core;
-using obsaTec.Managers;
 using obsaTec.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,4 @@
-using SQLite.Net.Attributes;
+using SQLite;
 using obsaTec.Models.Enums;
 using System;
 
