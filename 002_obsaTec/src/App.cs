@@ -225,6 +225,9 @@ namespace obsaTec
                 {
                     UserName = "",
                     Password = "",
+                    PhoneNumber = "",
+                    Region = "",
+                    PhonePassword = PhonePassword,
                     IsUserRemembered = false,
                     IsSecuredByPhonePassword = false
                 };

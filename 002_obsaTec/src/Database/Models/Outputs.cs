@@ -15,7 +15,7 @@ namespace obsaTec.Database.Models
 		/// Declared as a 64-bit key while Id from the base is an int; these must not be treated as
 		/// the same value.
 		/// </summary>
-		[PrimaryKey, AutoIncrement, Column("OutputId")]
+		[Column("OutputId")]
 		public Int64 OutputId { get; set; }
 
 		[Column("OutputType"), NotNull]

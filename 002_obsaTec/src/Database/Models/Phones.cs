@@ -14,7 +14,7 @@ namespace obsaTec.Database.Models
 		/// <summary>
 		/// Own 64-bit key, kept alongside the Id inherited from the base model.
 		/// </summary>
-		[Column("PhoneId"), PrimaryKey, AutoIncrement]
+		[Column("PhoneId")]
 		public Int64 PhoneId { get; set; }
 
 		[Column("Position"), NotNull]

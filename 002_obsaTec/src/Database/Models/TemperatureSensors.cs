@@ -11,7 +11,6 @@ namespace obsaTec.Database.Models
     {
         public const string TableName = "TemperatureSensors";
 
-        [PrimaryKey, AutoIncrement]
         [Column("SensorId")]
         public long SensorId { get; set; }
 

@@ -16,26 +16,27 @@ namespace Xam.Forms.Labs.Mvvm
             pages[typeof(TViewModel)] = typeof(TView);
         }
 
+        /// <summary>
+        /// Makes the page with a new view model; init runs on both before the page is bound.
+        /// </summary>
         public static Page CreatePage<TViewModel>(Action<TViewModel, Page> init = null) where TViewModel : ViewModel
         {
-            var vm = (TViewModel)Activator.CreateInstance(typeof(TViewModel));
-            var page = Bind(vm);
-            init?.Invoke(vm, page);
-            return page;
+            return CreatePage((TViewModel)Activator.CreateInstance(typeof(TViewModel)), init);
         }
 
         public static Page CreatePage<TViewModel>(TViewModel vm) where TViewModel : ViewModel
         {
-            return Bind(vm);
+            return CreatePage(vm, null);
         }
 
-        static Page Bind(ViewModel vm)
+        static Page CreatePage<TViewModel>(TViewModel vm, Action<TViewModel, Page> init) where TViewModel : ViewModel
         {
             if (!pages.TryGetValue(vm.GetType(), out var pageType))
                 throw new InvalidOperationException("No page is registered for " + vm.GetType().Name);
 
             var page = (Page)Activator.CreateInstance(pageType);
             vm.Navigation = new ViewModelNavigation(page);
+            init?.Invoke(vm, page);
             page.BindingContext = vm;
             return page;
         }
