@@ -17,9 +17,9 @@ namespace Core
         {
         }
 
-        protected override void OnChildRemoved(Element child)
+        protected override void OnChildRemoved(Element child, int oldLogicalIndex)
         {
-            base.OnChildRemoved(child);
+            base.OnChildRemoved(child, oldLogicalIndex);
             var p = child as Page;
 
             // Cleared on every removal, whichever page was removed.

@@ -30,7 +30,7 @@ namespace PhoneHost
         static bool menuShown;
 
         /// <summary>Every line shown on standard output since the first start.</summary>
-        public static IReadOnlyList<string> Log => log.Lines;
+        public static IReadOnlyList<string> Log => log?.Lines ?? new List<string>();
 
         /// <summary>The user's next answers to alerts (the button's text) and action sheets.</summary>
         public static ConcurrentQueue<string> Answers { get; } = new ConcurrentQueue<string>();
@@ -77,6 +77,9 @@ namespace PhoneHost
             {
                 shown = null;
                 watched.Clear();
+                // The activity hands the app the screen's size.
+                App.ScreenWidth = Device.Info.ScaledScreenSize.Width;
+                App.ScreenHeight = Device.Info.ScaledScreenSize.Height;
                 App = new App();
                 if (!string.IsNullOrEmpty(server))
                     BaseConfig.Instance.BaseUrl = server;

@@ -103,6 +103,9 @@ namespace obsaTec.Database
             cf.CreateMap<Outputs, OutputSettings>();
 
             cf.CreateMap<Inputs, InputSettings>();
+            // Outputs keep their times as whole seconds.
+            cf.CreateMap<TimeSpan, int>().ConvertUsing(t => (int)t.TotalSeconds);
+            cf.CreateMap<int, TimeSpan>().ConvertUsing(s => TimeSpan.FromSeconds(s));
             // IsPeriodActive is not filled from the stored schedule row, so it keeps its default
             // after mapping.
             cf.CreateMap<TemperatureSensorSchedules, TemperatureSensorScheduleResult>()

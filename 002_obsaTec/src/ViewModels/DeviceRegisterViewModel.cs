@@ -43,6 +43,8 @@ namespace obsaTec.ViewModels
             {
                 DeviceType = 1,
                 Name = TranslateCommon.GetString("NewDeviceName"),
+                Number = "",
+                Password = "",
                 IsMain = true,
                 IsSms = true,
                 IsArmed = true,
