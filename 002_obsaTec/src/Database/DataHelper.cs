@@ -412,7 +412,7 @@ namespace obsaTec.Database
             }
             else
             {
-                Mapper.Map(sensorStates, dbInputStates);
+                sensorStates.ForEach(s => Mapper.Map(s, dbInputStates.Find(d => d.Id == s.Id)));
             }
 
             DataManager<Inputs>.Instance.UpdateEntriesList(dbInputStates);
@@ -436,7 +436,7 @@ namespace obsaTec.Database
             }
             else
             {
-                Mapper.Map(sensorStates, dbOutputStates);
+                sensorStates.ForEach(s => Mapper.Map(s, dbOutputStates.Find(d => d.Id == s.Id)));
                 DataManager<Outputs>.Instance.UpdateEntriesList(dbOutputStates);
             }
         }
@@ -450,7 +450,7 @@ namespace obsaTec.Database
             }
             else
             {
-                Mapper.Map(sensorStates, dbSensors);
+                sensorStates.ForEach(s => Mapper.Map(s, dbSensors.Find(d => d.Id == s.Id)));
                 DataManager<TemperatureSensors>.Instance.UpdateEntriesList(dbSensors);
             }
         }
