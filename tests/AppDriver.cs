@@ -22,9 +22,16 @@ namespace Tests
         /// <summary>The phone's app folder, where the app keeps its database.</summary>
         static readonly string folder = Directory.CreateTempSubdirectory("obsatec").FullName;
 
+        /// <summary>
+        /// The server's stand-in, on a free loopback port; the app's first start (and so
+        /// ObsaTecAPI, which keeps its first address) already points at it.
+        /// </summary>
+        public static ServerStandIn.StandIn Server { get; } = ServerStandIn.StandIn.Start("http://127.0.0.1:0");
+
         static AppDriver()
         {
             Directory.SetCurrentDirectory(folder);
+            Environment.SetEnvironmentVariable("OBSATEC_SERVER", Server.Url);
         }
 
         /// <summary>A fresh install: an empty database; the user refuses only the given permissions.</summary>
