@@ -144,6 +144,8 @@ namespace ServerStandIn
         public string Url { get; private set; }
         public List<Account> Accounts { get; } = new List<Account>();
         public List<Unit> Devices { get; } = new List<Unit>();
+        /// <summary>The accounts whose sockets are open now, one entry a socket.</summary>
+        public List<Account> Connected { get { lock (Gate) return sockets.Select(s => s.account).ToList(); } }
 
         /// <summary>Starts a stand-in on the given loopback address(es), ';'-separated; port 0 takes a free port.</summary>
         public static StandIn Start(string urls)

@@ -545,9 +545,9 @@ namespace obsaTec.Database
                 // Devices are matched by Name. When a name repeats, the first match is used.
                 if (dbDevices.Any(dev => dev.Name == obj.Name))
                 {
-                    // The key is taken from DeviceId before mapping, so the updated row carries
-                    // the incoming DeviceId as its Id.
-                    obj.Id = obj.DeviceId;
+                    // The key is taken from the matched row before mapping, so the update hits
+                    // that row.
+                    obj.Id = dbDevices.Find(d => d.Name == obj.Name).Id;
                     var obje = Mapper.Map<Devices, Devices>(obj, dbDevices.Find(d => d.Name == obj.Name));
                     DataManager<Devices>.Instance.UpdateEntry(obje);
                 }

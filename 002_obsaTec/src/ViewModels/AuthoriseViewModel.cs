@@ -275,12 +275,11 @@ namespace obsaTec.ViewModels
                         {
                             List<Devices> toDataBaseList = new List<Devices>();
                             var r = updatedDeviceResponce.Data;
-                            // SyncList is replaced by the server's version. Errors maps a device
-                            // Number to an error code string.
-                            SyncList = r.Data.Devices;
+                            // SyncList keeps the devices sent. Errors maps a device Number to an
+                            // error code string.
                             Dictionary<string, string> errors = r.Data.Errors;
                             App.ErrorDictionary = errors;
-                            foreach (var i in SyncList)
+                            foreach (var i in r.Data.Devices)
                             {
                                 toDataBaseList.Add(new Devices()
                                 {
@@ -375,12 +374,12 @@ namespace obsaTec.ViewModels
 
                                 foreach (var item in errors)
                                 {
-                                    // Each error is keyed by device Number. A number missing from
-                                    // the merged list gives index -1 and throws. An error code
-                                    // that does not parse is reported as 0.
-                                    int index = allDevices.FindIndex(obj => obj.Number == item.Key);
+                                    // Each error is keyed by the Number of a device sent, which
+                                    // the merge may have dropped for a server device of the same
+                                    // name. An error code that does not parse is reported as 0.
+                                    int index = SyncList.FindIndex(obj => obj.Number == item.Key);
                                     int.TryParse(item.Value, out int errValue);
-                                    errStrings.Add(TranslateCommon.GetString("Device") + $" {allDevices[index].Name}: " +
+                                    errStrings.Add(TranslateCommon.GetString("Device") + $" {SyncList[index].Name}: " +
                                         SyncErrorHelper.GetErrorText(errValue));
                                 }
                                 var answer = await DisplayAlertPrompt(TranslateCommon.GetString("AlertError"), string.Join(Environment.NewLine, errStrings),

@@ -18,7 +18,7 @@ namespace obsaTec.ViewModels
         {
             // IsAgree starts true; acceptance itself is taken on the privacy page through
             // IsAccepted.
-            acctInfo = new AccountInformation() { IsAgree = true };
+            acctInfo = new AccountInformation() { IsAgree = true, PhoneNumber = "" };
             Title = TranslateCommon.GetString("CreateAccount");
         }
 
