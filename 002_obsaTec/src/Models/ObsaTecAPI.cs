@@ -154,7 +154,7 @@ namespace obsaTec.Models
         public async Task<ApiResponse<ResponceResult>> DeleteDevice(DeleteDeviceReq device)
         {
             string url = "/api/device";
-            var response = await DeleteAsync<ResponceResult>(url, device);
+            var response = await DeleteAsync<ResponceResult>(url + "?DeviceId={0}", device.DeviceId);
             
             this.CheckResponse(response);
             

@@ -309,6 +309,7 @@ namespace obsaTec.ViewModels
                         return;
                     }
 
+                    device.DeviceId = (int)JsonConvert.DeserializeObject<DeviceResponce>(result.RawResult).Data.DeviceId;
                     // Set when EditDevice hands a unit with no server id over to be registered; in
                     // that case the local record already exists and is updated, not inserted.
                     if (IsFromEdit)

@@ -245,15 +245,17 @@ namespace obsaTec.ViewModels
                         return;
                     }
 
+                    // The device is stored locally only after the server accepts it, with the
+                    // server's id, and before the app's device ids are read. No default state,
+                    // settings or phones are created on this path.
+                    newDevice.DeviceId = (int)JsonConvert.DeserializeObject<DeviceResponce>(deviceResponse.RawResult).Data.DeviceId;
+                    DataHelper.Instance.SaveDevice(newDevice);
                     App.GetMainDeviceData();
                     App.Instance.SocketHelper.Send(new AuthorizationModel()
                     {
                         UserName = deviceToRegister.Number,
                         Password = deviceToRegister.Password
                     }, SocketMessageType.Authorization);
-                    // The device is stored locally only after the server accepts it. No default
-                    // state, settings or phones are created on this path.
-                    DataHelper.Instance.SaveDevice(newDevice);
                     App.Instance.StartAppWithoutLoginProcess();
                 }
                 catch (Core.Exceptions.NoNetworkException e)

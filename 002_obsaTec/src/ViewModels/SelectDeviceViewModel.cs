@@ -161,7 +161,8 @@ namespace obsaTec.ViewModels
                             selectedDevice = newSelectedDevice;
 
                             selectedDevice.IsSelected = true;
-                            device.IsMain = true;
+                            devices.ForEach( d => d.IsMain = d.Id == dev.Id );
+                            DataHelper.Instance.EditAllDevices( devices );
                             App.GetMainDeviceData();
                             // Online mode re-authorises the socket with the new main device's IMEI
                             // and password.
@@ -283,6 +284,7 @@ namespace obsaTec.ViewModels
                     AdditionalSim = d.AdditionalSim,
                     IsSelected = d.IsMain,
                     Id = d.Id,
+                    DeviceId = d.DeviceId,
                     Number = d.Number
                 } );
             }

@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using obsaTec;
+using obsaTec.Database;
+using obsaTec.Database.Models;
+using obsaTec.Helpers;
+using obsaTec.Models;
+using obsaTec.ViewModels;
+using obsaTec.Views;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using Xamarin.Forms;
+using Xunit;
+using ZXing.Net.Mobile.Forms;
+using static Tests.AppDriver;
+using static Tests.DeviceDriver;
+using Phone = PhoneHost.Phone;
+
+namespace Tests
+{
+    /// <summary>The user's steps on the device pages.</summary>
+    static class DeviceDriver
+    {
+        static readonly Random random = new Random();
+
+        /// <summary>An IMEI that no other test holds.</summary>
+        public static string NewImei() => "35" + random.NextInt64(1_000_000_000_000, 9_999_999_999_999);
+
+        /// <summary>A user name (the login is a phone number) that no other test holds.</summary>
+        public static string NewUser() => "+79" + random.NextInt64(100_000_000, 999_999_999);
+
+        static IEnumerable<Element> All(Element root) =>
+            new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
+
+        /// <summary>The user taps the page's button that shows this text.</summary>
+        public static void Press(Page page, string text) =>
+            ((IButtonController)All(page).OfType<Button>().First(b => b.Text == text)).SendClicked();
+
+        /// <summary>The user holds the camera over a barcode of the text.</summary>
+        public static void ShowBarcode(CustomScannerPage scanner, string text)
+        {
+            var camera = scanner.FindByName<Grid>("ScanGrid").Children.OfType<ZXingScannerView>().Last();
+            var matrix = new ZXing.MultiFormatWriter().encode(text, ZXing.BarcodeFormat.CODE_128, 400, 120);
+            var rgb = new byte[matrix.Width * matrix.Height * 3];
+            for (int i = 0; i < rgb.Length; i++)
+                rgb[i] = matrix[i / 3 % matrix.Width, i / 3 / matrix.Width] ? (byte)0 : (byte)255;
+            Assert.NotNull(camera.HandleFrame(rgb, matrix.Width, matrix.Height));
+        }
+
+        /// <summary>
+        /// The user makes an account on the server, leaves through the side menu's Exit and logs
+        /// in; the login ends on device registration when the server holds no device of it.
+        /// </summary>
+        public static void LogIn(string user)
+        {
+            Assert.True(ObsaTecAPI.Instance.CreateUserAccount(new AccountInformation { UserName = user, Password = "secret1" }).Result.Success);
+            TapMenu("exit");
+            WaitForPage<AuthorisePage>();
+            var vm = Vm<AuthoriseViewModel>();
+            vm.Login = user;
+            vm.Password = "secret1";
+            vm.ProceedCommand.Execute(null);
+            WaitForPage<DeviceRegisterPage>();
+        }
+
+        /// <summary>Fills the device's fields on the registration page or the add/edit page.</summary>
+        public static void Fill(dynamic vm, string name, string imei, string password = "1234", string sim = "+79005554433", string balanceCode = "*102#")
+        {
+            vm.DeviceName = name;
+            vm.MainSIM = sim;
+            vm.MainBalanceCode = balanceCode;
+            vm.IMEICode = imei;
+            vm.DevicePassword = password;
+        }
+
+        /// <summary>Opens the side menu's device list.</summary>
+        public static SelectDeviceViewModel DeviceList()
+        {
+            if (!(Phone.Shown is SelectDevicePage))
+            {
+                TapMenu("chooseDevicePage");
+                WaitUntil(() => Phone.Shown is SelectDevicePage && !((MasterDetailPage)Phone.App.MainPage).IsPresented, "SelectDevicePage");
+            }
+            return Vm<SelectDeviceViewModel>();
+        }
+
+        public static NotifiedDevice Listed(string name) => DeviceList().DevicesList.Single(d => d.Name == name);
+
+        /// <summary>Adds a device through the device list; returns the alerts it gave.</summary>
+        public static string[] Add(string name, string imei = "", string password = "")
+        {
+            DeviceList().AddDeviceCommand.Execute(null);
+            WaitForPage<AddOrEditDevicePage>();
+            Fill(Vm<AddOrEditDeviceViewModel>(), name, imei, password);
+            return Save(() => Vm<AddOrEditDeviceViewModel>().AddDeviceCommand.Execute(null));
+        }
+
+        /// <summary>The user saves on the add/edit page; returns the alerts, none when it closed.</summary>
+        public static string[] Save(Action save)
+        {
+            var mark = Mark();
+            save();
+            WaitUntil(() => Phone.Shown is SelectDevicePage || LogSince(mark).Any(l => l.StartsWith("Alert: ")), "the page to close or alert");
+            return Phone.Shown is SelectDevicePage ? new string[0] : LogSince(mark).SkipWhile(l => !l.StartsWith("Alert: ")).ToArray();
+        }
+
+        /// <summary>Taps the device in the list.</summary>
+        public static void Tap(string name)
+        {
+            var device = Listed(name);
+            ((SelectDevicePage)Phone.Shown).FindByName<ListView>("list").SelectedItem = device;
+        }
+
+        /// <summary>Which of the ticked and unticked boxes the device's row in the list shows.</summary>
+        public static (bool ticked, bool unticked) Boxes(string name)
+        {
+            var cell = (ViewCell)((SelectDevicePage)Phone.Shown).FindByName<ListView>("list").ItemTemplate.CreateContent();
+            cell.BindingContext = Listed(name);
+            bool Shows(string box) => All(cell.View).OfType<Image>().Single(i => ((FileImageSource)i.Source).File == box).IsVisible;
+            return (Shows("CheckboxONBlack"), Shows("CheckboxOFFBlack"));
+        }
+
+        public static Devices Stored(string name) => DataHelper.Instance.GetDevices().Single(d => d.Name == name);
+
+        public static string[] Journal() => DataHelper.Instance.GetAllEvents().Select(e => e.EventText).ToArray();
+
+        public static ServerStandIn.Unit OnServer(string imei)
+        {
+            lock (Server.Gate)
+                return Server.Devices.SingleOrDefault(d => d.Number == imei);
+        }
+    }
+
+    /// <summary>The first device, registered on the page that the first start opens.</summary>
+    public class DeviceRegistrationTests
+    {
+        [Fact]
+        public void FirstDeviceBySmsTakesAScannedImeiAndIsSavedWithItsDefaults()
+        {
+            StartFresh(Permission.Camera);
+            var page = WaitForPage<DeviceRegisterPage>();
+            var mark = Mark();
+            Press(page, "btnScanIMEI");
+            WaitForLine(mark, "Alert:  | NoCamera");
+            Assert.Same(page, Phone.Shown);
+
+            CrossPermissions.Current.Refused.Clear();
+            Press(page, "btnScanIMEI");
+            var imei = NewImei();
+            ShowBarcode(WaitForPage<CustomScannerPage>(), imei);
+            WaitForPage<DeviceRegisterPage>();
+            var vm = Vm<DeviceRegisterViewModel>();
+            Assert.Equal(imei, vm.IMEICode);
+            Assert.Equal(imei, page.FindByName<Entry>("IMEIEntry").Text);
+
+            vm.DeviceName = "Garage";
+            vm.MainSIM = "+79005554433";
+            vm.MainBalanceCode = "*102#";
+            vm.ProceedCommand.Execute(null);
+            WaitForPage<MainPage>();
+            var device = DataHelper.Instance.GetMainDevice();
+            Assert.Equal(("Garage", imei, "+79005554433", "*102#"), (device.Name, device.Number, device.MainSim, device.MainBalanceCode));
+            Assert.Equal((device.Id, "+79005554433"), (App._deviceId, App.DevicePhoneNumber));
+            Assert.Equal(10, DataHelper.Instance.GetInputState(device.Id).Count);
+            Assert.Equal(4, DataHelper.Instance.GetOutputStates(device.Id).Count);
+            Assert.Equal(2, DataHelper.Instance.GetSensorStates(device.Id).Count);
+            Assert.Equal(5, DataHelper.Instance.GetPhones(device.Id).Count);
+            Assert.NotNull(Core.Data.DataManager<Settings6>.Instance.FindEntry(s => s.DeviceId == device.Id));
+        }
+
+        /// <summary>
+        /// Online, registration opens when the server holds none of the account's devices; here a
+        /// second account logs in on the phone, which clears the first one's data.
+        /// </summary>
+        [Fact]
+        public void FirstDeviceOnlineIsRegisteredOnTheServerThenSavedAndMadeTheAppsDevice()
+        {
+            RegisterDeviceBySms();
+            LogIn(NewUser());
+            var taken = NewImei();
+            Fill(Vm<DeviceRegisterViewModel>(), "Home", taken);
+            Vm<DeviceRegisterViewModel>().ProceedCommand.Execute(null);
+            WaitForPage<MainPage>();
+            LogIn(NewUser());
+            Assert.Empty(DataHelper.Instance.GetDevices());
+
+            var vm = Vm<DeviceRegisterViewModel>();
+            foreach (var (imei, password, alert) in new[]
+            {
+                ("", "", "BalanceIMEIError"), ("35123", "1234", "ShortIMEIError"), (NewImei(), "", "BlancDevicePasswordError"),
+                (taken, "1234", "A device with this IMEI already exists."),
+            })
+            {
+                var mark = Mark();
+                Fill(vm, "Flat", imei, password);
+                vm.ProceedCommand.Execute(null);
+                WaitForLine(mark, alert);
+                Assert.IsType<DeviceRegisterPage>(Phone.Shown);
+            }
+            var ownImei = NewImei();
+            Fill(vm, "Flat", ownImei);
+            vm.ProceedCommand.Execute(null);
+            WaitForPage<MainPage>();
+            var onServer = OnServer(ownImei);
+            Assert.Equal(("Flat", "+79005554433", "1234"), (onServer.Name, onServer.MainSim, onServer.Password));
+            var device = Stored("Flat");
+            Assert.Equal((ownImei, (long)onServer.DeviceId, true), (device.Number, (long)device.DeviceId, device.IsMain));
+            Assert.Equal((device.Id, device.DeviceId, "+79005554433"), (App._deviceId, App._deviceServerId, App.DevicePhoneNumber));
+        }
+    }
+
+    /// <summary>The device list in SMS mode, on a device registered by RegisterDeviceBySms.</summary>
+    public class DeviceSmsTests : IClassFixture<SmsDriver.Registered>
+    {
+        [Fact]
+        public void AddingChecksTheNameAndSavesTheDeviceWithAJournalEntry()
+        {
+            Assert.Contains("AlertError | DeviceSameName", Add("Dacha").Single());
+            var added = Add("Cottage");
+            Assert.Empty(added);
+            var device = Stored("Cottage");
+            Assert.Equal(("+79005554433", "*102#", false, false), (device.MainSim, device.MainBalanceCode, device.IsMain, device.IsDeleted));
+            Assert.Contains("DeviceAddedCottage", Journal());
+            Assert.Contains(DeviceList().DevicesList, d => d.Name == "Cottage" && !d.IsSelected);
+        }
+
+        [Fact]
+        public void TappingADeviceMakesItTheMainDeviceOfTheApp()
+        {
+            Assert.Empty(Add("Summer house"));
+            Tap("Summer house");
+            var device = Stored("Summer house");
+            Assert.True(device.IsMain);
+            Assert.Single(DataHelper.Instance.GetDevices(), d => d.IsMain);
+            Assert.Equal((device.Id, "+79005554433", "*102#"), (App._deviceId, App.DevicePhoneNumber, App.PhoneBalanceCodeNumber));
+            Assert.Single(DeviceList().DevicesList, d => d.IsSelected);
+            Assert.Equal((true, false), Boxes("Summer house"));
+            Assert.Equal((false, true), Boxes("Dacha"));
+            Assert.Contains("Device Summer house - DeviceMain", Journal());
+            Assert.Equal(10, DataHelper.Instance.GetInputState(device.Id).Count);
+            Assert.Equal(4, DataHelper.Instance.GetOutputStates(device.Id).Count);
+            Assert.Equal(5, DataHelper.Instance.GetPhones(device.Id).Count);
+        }
+
+        [Fact]
+        public void DeletingRefusesTheMainDeviceAndMarksAnotherDeleted()
+        {
+            Assert.Empty(Add("Shed"));
+            var main = DeviceList().DevicesList.Single(d => d.IsSelected);
+            var mark = Mark();
+            DeviceList().Delete(main);
+            WaitForLine(mark, "AlertError | DeleteMain");
+            Assert.False(Stored(main.Name).IsDeleted);
+
+            DeviceList().Delete(Listed("Shed"));
+            WaitUntil(() => Stored("Shed").IsDeleted, "Shed deleted");
+            Assert.DoesNotContain(DeviceList().DevicesList, d => d.Name == "Shed");
+            Assert.Contains("Device Shed Deleted", Journal());
+        }
+    }
+
+    /// <summary>
+    /// The device list online: a device registered by SMS ("Dacha", no IMEI), then the user logs
+    /// in and registers "Home" on the server.
+    /// </summary>
+    public class DeviceOnlineTests : IClassFixture<DeviceOnlineTests.Online>
+    {
+        public class Online
+        {
+            public string User { get; } = NewUser();
+            public string HomeImei { get; } = NewImei();
+
+            public Online()
+            {
+                RegisterDeviceBySms();
+                LogIn(User);
+                Fill(Vm<DeviceRegisterViewModel>(), "Home", HomeImei);
+                Vm<DeviceRegisterViewModel>().ProceedCommand.Execute(null);
+                WaitForPage<MainPage>();
+            }
+        }
+
+        readonly Online online;
+
+        public DeviceOnlineTests(Online online) => this.online = online;
+
+        [Fact]
+        public void TappingADeviceWithImeiMakesItMainAndAuthorisesTheSocketOneWithoutAsksForIt()
+        {
+            Phone.Sleep();
+            var logs = Core.Logging.Logger.Logs.Count;
+            Phone.Resume();
+            WaitUntil(() => Core.Logging.Logger.Logs.ToArray().Skip(logs).Any(l => l?.Contains("connection opened") == true), "the socket");
+            Tap("Home");
+            var home = Stored("Home");
+            Assert.Equal((true, false), (home.IsMain, Stored("Dacha").IsMain));
+            Assert.Equal((home.Id, home.DeviceId, home.MainSim), (App._deviceId, App._deviceServerId, App.DevicePhoneNumber));
+            long userId;
+            lock (Server.Gate)
+                userId = Server.Accounts.Single(a => a.UserName == online.User).UserId;
+            WaitUntil(() => App.Instance.SocketHelper.UserId == userId, "the socket's Authorization answer");
+
+            Phone.Answers.Enqueue("Edit device");
+            var mark = Mark();
+            Tap("Dacha");
+            Assert.Contains("Attention! | This device has no IMEI code. To work online please fill IMEI code | [Edit device] [Use only SMS] -> Edit device", WaitForLine(mark, "Alert: "));
+            WaitForPage<AddOrEditDevicePage>();
+            var vm = Vm<AddOrEditDeviceViewModel>();
+            var imei = NewImei();
+            vm.IMEICode = imei;
+            vm.DevicePassword = "4321";
+            Assert.Empty(Save(() => vm.EditDeviceCommand.Execute(null)));
+            var dacha = Stored("Dacha");
+            Assert.Equal((imei, (long)OnServer(imei).DeviceId, true), (dacha.Number, (long)dacha.DeviceId, dacha.IsMain));
+            Assert.False(App.Instance.UseOnlySMS);
+        }
+
+        [Fact]
+        public void AddingChecksTheDeviceThenRegistersItOnTheServerAndSavesIt()
+        {
+            var imei = NewImei();
+            foreach (var (name, imeiTyped, password, alert) in new[]
+            {
+                ("Barn", "", "", "BalanceIMEIError"), ("Barn", "3512345", "1234", "ShortIMEIError"),
+                ("Barn", online.HomeImei, "1234", "A device with this IMEI already exists."),
+                ("Home", imei, "1234", "A device with this name already exists."), ("Barn", imei, "", "BlancDevicePasswordError"),
+            })
+            {
+                var alerts = Add(name, imeiTyped, password);
+                Assert.Contains(alert, string.Join("\n", alerts));
+            }
+            Assert.Null(OnServer(imei));
+            Assert.Empty(Add("Barn", imei, "1234"));
+            var device = Stored("Barn");
+            Assert.Equal((imei, (long)OnServer(imei).DeviceId, false), (device.Number, (long)device.DeviceId, device.IsMain));
+            Assert.Contains("DeviceAddedBarn", Journal());
+        }
+
+        [Fact]
+        public void EditingSendsTheChangesToTheServerAndSavesThem()
+        {
+            var oldImei = NewImei();
+            Assert.Empty(Add("Workshop", oldImei, "1234"));
+            DeviceList().EditCommand.Execute(Listed("Workshop"));
+            WaitForPage<AddOrEditDevicePage>();
+            var imei = NewImei();
+            Fill(Vm<AddOrEditDeviceViewModel>(), "Workshop 2", imei, "5678", "+79007778899", "*105#");
+            Assert.Empty(Save(() => Vm<AddOrEditDeviceViewModel>().EditDeviceCommand.Execute(null)));
+            Assert.Null(OnServer(oldImei));
+            var onServer = OnServer(imei);
+            Assert.Equal(("Workshop 2", "+79007778899", "*105#", "5678"), (onServer.Name, onServer.MainSim, onServer.MainBalanceCode, onServer.Password));
+            var device = Stored("Workshop 2");
+            Assert.Equal((imei, "+79007778899", "*105#", "5678"), (device.Number, device.MainSim, device.MainBalanceCode, device.Password));
+            Assert.Contains("Device Workshop: DeviceNameChangedWorkshop 2", Journal());
+            Assert.Contains("Device Workshop 2: PasswordChanged", Journal());
+        }
+
+        [Fact]
+        public void DeletingRefusesTheMainDeviceAndDeletesAnotherOnTheServer()
+        {
+            var imei = NewImei();
+            Assert.Empty(Add("Spare", imei, "1234"));
+            var main = DeviceList().DevicesList.Single(d => d.IsSelected);
+            var mark = Mark();
+            DeviceList().Delete(main);
+            WaitForLine(mark, "AlertError | DeleteMain");
+
+            DeviceList().Delete(Listed("Spare"));
+            WaitUntil(() => OnServer(imei) == null, "the server to delete Spare");
+            WaitUntil(() => !DataHelper.Instance.GetDevices().Any(d => d.Name == "Spare"), "Spare deleted on the phone");
+            Assert.DoesNotContain(DeviceList().DevicesList, d => d.Name == "Spare");
+            Assert.Contains("Device Spare Deleted", Journal());
+        }
+    }
+}
