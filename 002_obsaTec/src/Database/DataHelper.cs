@@ -545,9 +545,9 @@ namespace obsaTec.Database
                 // Devices are matched by Name. When a name repeats, the first match is used.
                 if (dbDevices.Any(dev => dev.Name == obj.Name))
                 {
-                    // The key is taken from DeviceId before mapping, so the updated row carries
-                    // the incoming DeviceId as its Id.
-                    obj.Id = obj.DeviceId;
+                    // The stored row keeps its own Id (its inputs, outputs and sensors refer to
+                    // it) and takes the server's DeviceId with the rest.
+                    obj.Id = dbDevices.Find(d => d.Name == obj.Name).Id;
                     var obje = Mapper.Map<Devices, Devices>(obj, dbDevices.Find(d => d.Name == obj.Name));
                     DataManager<Devices>.Instance.UpdateEntry(obje);
                 }
@@ -796,7 +796,7 @@ namespace obsaTec.Database
                     SensorIsOn<Inputs>("Inputs", sensorAlarm, "IsOn");
                     break;
                 case SensorType.Output:
-                    SensorIsOn<Outputs>("Outputs", sensorAlarm, "IsOn");
+                    SensorIsOn<Outputs>("Outputs", sensorAlarm, "State");
                     break;
                 case SensorType.TempSensor:
                     SensorIsOn<TemperatureSensors>("TemperatureSensors", sensorAlarm, "IsOn");

@@ -333,8 +333,8 @@ namespace obsaTec.Services
 							}
 						case SocketMessageType.Arm:
 							{
-								bool res = JsonConvert.DeserializeObject<ArmResult>(messageObj).IsArmed;
-								DataHelper.Instance.DeviceArm(res);
+								var res = JsonConvert.DeserializeObject<ArmResult>(messageObj);
+								DataHelper.Instance.DeviceArm(res.IsArmed);
 								MessagesReceived?.Invoke(res);
 								return;
 							}
@@ -351,7 +351,7 @@ namespace obsaTec.Services
 								DataHelper.Instance.SetAlarm(res);
 								// The event text is "SensorType Number Message" joined by single
 								// spaces.
-								DataHelper.Instance.SaveNewEvent(res.DeviceId, new LogEvents { EventText = $"{ res.SensorType} { res.Number} { res.Message}" });
+								DataHelper.Instance.SaveNewEvent(App._deviceId, new LogEvents { EventText = $"{ res.SensorType} { res.Number} { res.Message}" });
 								MessagesReceived?.Invoke(res);
 								return;
 							}
@@ -394,14 +394,15 @@ namespace obsaTec.Services
 						case SocketMessageType.InputOn:
 							{
 								var result = JsonConvert.DeserializeObject<SensorOnRes>(messageObj);
-								DataHelper.Instance.SensorIsOn<Inputs>(nameof(Inputs), result, "IsOn");
+								// The reply names no input type, and wired and wireless inputs share
+								// numbers: the page that asked saves its own input's row.
 								MessagesReceived?.Invoke(result);
 								return;
 							}
 						case SocketMessageType.OutputOn:
 							{
 								var result = JsonConvert.DeserializeObject<SensorOnRes>(messageObj);
-								DataHelper.Instance.SensorIsOn<Outputs>(nameof(Outputs), result, "IsOn");
+								DataHelper.Instance.SensorIsOn<Outputs>(nameof(Outputs), result, "State");
 								MessagesReceived?.Invoke(result);
 								return;
 							}
@@ -414,9 +415,8 @@ namespace obsaTec.Services
 							}
 						case SocketMessageType.SetTemperature:
 							{
-								bool success = JsonConvert.DeserializeObject<ResponceResult>(messageObj).Success;
-								DataHelper.Instance.SetSuccess<TemperatureSensors>(nameof(TemperatureSensors), success);
-								MessagesReceived?.Invoke(success);
+								// The reply names no sensor: the page that sent the request marks its row.
+								MessagesReceived?.Invoke(JsonConvert.DeserializeObject<ResponceResult>(messageObj));
 								return;
 							}
 						case SocketMessageType.Error:

@@ -121,14 +121,13 @@ namespace obsaTec.ViewModels
         }
 
         /// <summary>
-        /// In SMS mode state comes from local storage; in socket mode deviceState is filled only
-        /// when the reply arrives.
+        /// State comes from local storage; in socket mode a fresh one is asked for as well, and its
+        /// reply is merged in.
         /// </summary>
         private void LoadMockModel()
         {
-            if (App.Instance.UseOnlySMS)
-                deviceState = DataHelper.Instance.GetDeviceState(_deviceId);
-            else
+            deviceState = DataHelper.Instance.GetDeviceState(_deviceId);
+            if (!App.Instance.UseOnlySMS)
             {
                 App.Instance.SocketHelper.Send(new DeviceStateReq(){ DeviceId = App._deviceId }, SocketMessageType.GetDeviceState);
                 // Subscribes after sending; each reply handler unsubscribes itself, so every

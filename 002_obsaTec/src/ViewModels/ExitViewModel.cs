@@ -92,6 +92,7 @@ namespace obsaTec.ViewModels
 				// A non-zero ExitTime turns this into a timed switch-on. The default TimeSpan
 				// means the output stays on with no time limit.
 				App.Instance.SocketHelper.Send(new OutputOn() { DeviceId = App._deviceId, Number = State.Number, IsOnTime = this.ExitTime != default(TimeSpan), Time = ExitTime, IsOn = 1 }, SocketMessageType.OutputOn);
+				SocketHelper.MessagesReceived += SocketHelper_MessagesReceived;
 			}
 			else
 			{

@@ -12,6 +12,7 @@ using obsaTec.Models.SocketModels;
 using obsaTec.Models.Enums;
 using System.Collections.Generic;
 using obsaTec.Enums;
+using Core.Data;
 
 namespace obsaTec.ViewModels
 {
@@ -258,7 +259,7 @@ namespace obsaTec.ViewModels
                     {
                         DeviceId = App._deviceId,
                         Number = State.Number,
-                        Degree = (int)SliderPosition,
+                        Degree = (int)Math.Abs(SliderPosition),
                         IsPositive = SliderPosition >= 0 
                     }, SocketMessageType.SetTemperature);
 
@@ -273,9 +274,10 @@ namespace obsaTec.ViewModels
             if (message is ResponceResult)
             {
                 SocketHelper.MessagesReceived -= SocketHelper_MessageSetTermReceived;
-                // This branch requires the message to be both a ResponceResult and a
-                // TemperatureSensorInfo; otherwise the cast gives null and reading Degree throws.
-                this.State.SetDegree = (message as TemperatureSensorInfo).Degree;
+                // The reply carries no degree: State keeps the one sent. Only a success marks the
+                // sensor's row approved.
+                if ((message as ResponceResult).Success)
+                    DataManager<TemperatureSensors>.Instance.UpdateEntryWithParams(nameof(TemperatureSensors), State.DeviceId, "IsAproved", true, "DeviceId", "Number", State.Number.ToString());
 
                 SetTermSensor();
             }
