@@ -534,7 +534,7 @@ namespace ServerStandIn
                             if (position < 1 || position > unit.Phones.Length)
                                 return fail;
                             unit.Phones[position - 1] = (string)m["Phone"];
-                            answers.Add((type, new { Success = true }));
+                            answers.Add((type, new { })); // SaveChangeResult: a save answers no data
                             break;
                         }
                     case GetSettings6:
@@ -557,7 +557,7 @@ namespace ServerStandIn
                             input.AlarmStateName = (string)m["AlarmStateName"];
                             input.IsControl24On = (bool)m["IsControl24On"];
                             input.Settings = m;
-                            answers.Add((type, new { Success = true }));
+                            answers.Add((type, new { })); // SaveChangeResult
                             break;
                         }
                     default:

@@ -244,6 +244,7 @@ namespace obsaTec.ViewModels
 			IsBusy = true;
 
 			EventsList = LoadEvents();
+			raisePropertyChanged("EventsList");
 
 			IsBusy = false;
 		}

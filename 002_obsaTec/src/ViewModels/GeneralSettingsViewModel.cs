@@ -43,10 +43,11 @@ namespace obsaTec.ViewModels
 
         public void Init(int deviceId = 1)
         {
-            // In server mode this asks for fresh settings while the local copy below is loaded.
-            // The reply is not handled in this class.
+            // In server mode this asks for fresh settings while the local copy below is loaded;
+            // the reply, stored by SocketHelper, replaces it on the page.
             if (!App.Instance.UseOnlySMS)
             {
+                SocketHelper.MessagesReceived += SocketHelper_SettingsReceived;
                 App.Instance.SocketHelper.Send(new DeviceStateReq() { DeviceId = App._deviceId }, SocketMessageType.GetSettings6);
             }
 
@@ -133,6 +134,8 @@ namespace obsaTec.ViewModels
                     {
                         DeviceId = App._deviceId,
                         StateLevel = deviceSettings.StateLevel,
+                        ArmDelay = deviceSettings.ArmDelay,
+                        DisarmDelay = deviceSettings.DisarmDelay,
                         SendSmsArm = SwitchOnGuardOn,
                         SendSmsDisarm = SwitchOnGuardOff,
                         Sound = SwitchSoundOnOff,
@@ -144,7 +147,7 @@ namespace obsaTec.ViewModels
                         OutputArmNumber = deviceSettings.OutputArmNumber,
                         AlarmCall = SwitchMakeCall,
                         AlarmSendSms = SwitchSMSSend,
-                        Indicator = (Indicator)SelectedLightType,
+                        Indicator = deviceSettings.Indicator,
                         SendSmsToAll = SwitchAllNumbersSMSSend,
                     }, SocketMessageType.SetSettings6);
                     // The handler is attached after the request is sent, and the page is popped
@@ -158,11 +161,24 @@ namespace obsaTec.ViewModels
             await Navigation.PopAsync(true);
         }
 
+        private void SocketHelper_SettingsReceived(object message)
+        {
+            if (!(message is DeviceSettings))
+                return;
+            SocketHelper.MessagesReceived -= SocketHelper_SettingsReceived;
+            deviceSettings = (DeviceSettings)message;
+            // Each bound value by name: a change of every property would reset the pickers' lists.
+            foreach (var name in new[] { nameof(SelectedLevel), nameof(GuardOn), nameof(GuardOff), nameof(SwitchOnGuardOn), nameof(SwitchOnGuardOff),
+                nameof(SwitchSoundOnOff), nameof(SwitchPowerVoltageControl), nameof(SwitchExternalSource), nameof(SwitchSMSTiming), nameof(SwitchMicOn),
+                nameof(SwitchSendSMS), nameof(SelectedExit), nameof(SwitchMakeCall), nameof(SwitchSMSSend), nameof(SelectedLightType), nameof(SwitchAllNumbersSMSSend) })
+                raisePropertyChanged(name);
+        }
+
         private void SocketHelper_MessagesReceived(object message)
         {
             // The handler detaches itself only on a success or error reply. Any other message
             // keeps it attached, so the settings are saved only after the server confirms them.
-            if (message is ResponceResult && ((ResponceResult)message).Success)
+            if (message is bool && (bool)message)
             {
                 SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;
                 CreateEventAndSaveToDb();
@@ -388,8 +404,9 @@ namespace obsaTec.ViewModels
 
         public int SelectedLightType
         {
-            get { return (int)deviceSettings.Indicator; }
-            set { deviceSettings.Indicator = (Indicator)value; }
+            // The picker's index is zero-based and Indicator one-based, as in SelectedLevel.
+            get { return (int)deviceSettings.Indicator - 1; }
+            set { deviceSettings.Indicator = (Indicator)(value + 1); }
         }
 
         /// <summary>

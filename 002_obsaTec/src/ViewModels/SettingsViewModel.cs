@@ -77,8 +77,8 @@ namespace obsaTec.ViewModels
             => GetCommand(SwitchPass);
 
         /// <summary>
-        /// In SMS mode the four wired flags go out in one message. In socket mode every entry of
-        /// InputsStates is sent separately, not only the wired ones.
+        /// In SMS mode the four wired flags go out in one message. In socket mode each wired input
+        /// is sent separately (a request names its input by number only).
         /// </summary>
         private async void Set24()
         {
@@ -102,12 +102,12 @@ namespace obsaTec.ViewModels
                     Flag = SmsCommand.Control24;
             }
             else
-                deviceState.InputsStates.ForEach(SocketSendControl24);
+                GetWiredInputs.ToList().ForEach(SocketSendControl24);
         }
 
         /// <summary>
-        /// Same flow as Set24, but the SMS carries the six unwired flags. In socket mode every
-        /// input is sent, as in Set24.
+        /// Same flow as Set24, but the SMS carries the six unwired flags. In socket mode each
+        /// unwired input is sent, as in Set24.
         /// </summary>
         private async void SetUnwired24()
         {
@@ -130,7 +130,7 @@ namespace obsaTec.ViewModels
                     Flag = SmsCommand.UnwiredControl24;
             }
             else
-                deviceState.InputsStates.ForEach(SocketSendControl24);
+                GetUnwiredInputs.ToList().ForEach(SocketSendControl24);
         }
 
         public bool DevicePlatform
@@ -170,40 +170,38 @@ namespace obsaTec.ViewModels
 
 
         /// <summary>
-        /// Sends one socket request per input. Each call adds another subscription, so sending for
-        /// ten inputs adds ten handlers. Each handler removes itself when a reply or an error
-        /// arrives.
+        /// Sends one socket request per input, and keeps one handler subscribed; it removes itself
+        /// when a reply or an error arrives.
         /// </summary>
         private void SocketSendControl24(InputState inputState)
         {
-            App.Instance.SocketHelper.Send(new Control24Input()
+            App.Instance.SocketHelper.Send(new Control24OnReq { Inputs = new List<Control24Input> { new Control24Input()
             {
                 Id = inputState.Number,
                 IsOn = (SensorIsOn)(inputState.IsControl24On ? 1 : 0)
-            }, SocketMessageType.Control24On);
+            } } }, SocketMessageType.Control24On);
+            SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;
             SocketHelper.MessagesReceived += SocketHelper_MessagesReceived;
         }
 
         /// <summary>
-        /// An error reply shows its text as a toast and unsubscribes without touching any input
-        /// state.
+        /// The first reply confirms the flags as the SMS reply does. An error reply shows its text
+        /// as a toast and unsubscribes without touching any input state.
         /// </summary>
         private void SocketHelper_MessagesReceived(object message)
         {
-            if (message is Control24OnReq)
-            {
-                var mess = (SensorOnRes)message;
-                deviceState.InputsStates[mess.Number].IsControl24On = mess.IsOn == SensorIsOn.On;
+            if (message is SensorOnRes)
                 SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;
-            }
             else if (message is ResultWithError)
             {
                 SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;
                 DependencyToastHelper.MakeAToast(((ResultWithError)message).ErrorText);
                 return;
             }
-            UpdateStateOn((message is Control24OnReq),
-                new bool[]{ deviceState.InputsStates[((SensorOnRes)message).Number].IsControl24On });
+            else
+                return;
+            UpdateStateOn(true, new[] { OnInput1, OnInput2, OnInput3, OnInput4, OnUnwiredInput1, OnUnwiredInput2, OnUnwiredInput3,
+                OnUnwiredInput4, OnUnwiredInput5, OnUnwiredInput6 });
         }
 
         /// <summary>

@@ -22,13 +22,13 @@ namespace obsaTec.ViewModels
         public TempSensorSettings tempSensorSettings;
 
         /// <summary>
-        /// The parameterless constructor loads the first sensor of device 1 so the page has data
-        /// before Init is called; this throws if that device has no sensors.
+        /// The parameterless constructor loads the first sensor of the current device so the page
+        /// has data before Init is called; this throws if that device has no sensors.
         /// </summary>
         public TermoSensorDetailViewModel()
         {
             //dummy
-            Init(DataHelper.Instance.GetTempSensorSettings(1)[0]);
+            Init(DataHelper.Instance.GetTempSensorSettings(App._deviceId)[0]);
         }
 
         public ICommand SaveCommand { get { return GetCommand(SaveToDb); } }

@@ -49,14 +49,15 @@ namespace obsaTec.ViewModels
         }
 
         /// <summary>
-        /// The device gets the settings over the socket first, then the local copy is written.
-        /// Output alarms are only stored locally and are not sent in this method.
+        /// The local copy is written first, then the device gets the settings over the socket (the
+        /// send stamps the server's device id on Settings). Output alarms are only stored locally
+        /// and are not sent in this method.
         /// </summary>
         private void SaveToDb()
         {
-            App.Instance.SocketHelper.Send(Settings, SocketMessageType.SetInputSettings);
             DataHelper.Instance.SaveInputSettings(Settings.DeviceId, Settings);
             DataHelper.Instance.SaveOutputAlarms(OutputAlarms);
+            App.Instance.SocketHelper.Send(Settings, SocketMessageType.SetInputSettings);
         }
 
         /// <summary>
@@ -103,6 +104,9 @@ namespace obsaTec.ViewModels
             }
             set
             {
+                // The switch's binding sets the value it reads when the page opens: nothing to send.
+                if (value == ActivateInputOn)
+                    return;
                 // Turning on keeps an input that is in Alarm in Alarm instead of forcing it to On.
                 // Turning off always gives Off. The local value changes at once, before any reply
                 // arrives.
@@ -112,7 +116,7 @@ namespace obsaTec.ViewModels
                 {
                     // The socket payload sends 1 for on and 0 for off, while the local state keeps
                     // the three-value enum.
-                    App.Instance.SocketHelper.Send(new InputOn { DeviceId = App._deviceId, Number = Settings.Number, InputType = true, IsOn = value ? 1 : 0 }, SocketMessageType.InputOn);
+                    App.Instance.SocketHelper.Send(new InputOn { DeviceId = App._deviceId, Number = Settings.Number, InputType = false, IsOn = value ? 1 : 0 }, SocketMessageType.InputOn);
                 }
                 // The handler is added on every set and removed only when a matching reply comes.
                 // Toggling several times before a reply attaches it several times.

@@ -43,14 +43,15 @@ namespace obsaTec.ViewModels
         #endregion
         #region Создаем параметры входа
         /// <summary>
-        /// Order is send to the controller, then save settings, then save output alarms; the local
-        /// save happens whether or not the send succeeds.
+        /// Order is save settings, then save output alarms, then send to the controller (the send
+        /// stamps the server's device id on Settings); the local save happens whether or not the
+        /// send succeeds.
         /// </summary>
         private void SaveToDb()
         {
-           App.Instance.SocketHelper.Send(Settings, SocketMessageType.SetInputSettings);
             DataHelper.Instance.SaveInputSettings(Settings.DeviceId,Settings);
             DataHelper.Instance.SaveOutputAlarms(OutputAlarms);
+           App.Instance.SocketHelper.Send(Settings, SocketMessageType.SetInputSettings);
         }
         
         /// <summary>
@@ -79,6 +80,9 @@ namespace obsaTec.ViewModels
             }
             set
             {
+                // The switch's binding sets the value it reads when the page opens: nothing to send.
+                if (value == ActivateInputOn)
+                    return;
                 // Switching on keeps Alarm if the input is already alarming; otherwise true gives
                 // On and false gives Off.
                 Settings.IsOn = value ? Settings.IsOn == SensorIsOn.Alarm ? SensorIsOn.Alarm : SensorIsOn.On : SensorIsOn.Off;

@@ -17,32 +17,29 @@ namespace obsaTec.Database.Models
 		public OutputAlarms() { }
 
 		/// <summary>
-		/// The setters are internal, so only this assembly can set the link and its options.
+		/// The setters are public: SQLite maps only properties with public setters to columns.
 		/// </summary>
 		[Column("InputId"), NotNull, Default(true, 1)]
-		public int InputId { get; internal set; }
+		public int InputId { get; set; }
 
 		[Column("OutputId"), NotNull, Default(true, 1)]
-		public int OutputId { get; internal set; }
+		public int OutputId { get; set; }
 
 		[Column("IsOutputAlarmOn"), NotNull, Default(true, false)]
-		public bool IsOutputAlarmOn { get; internal set; }
+		public bool IsOutputAlarmOn { get; set; }
 
 		/// <summary>
 		/// A TimeSpan column whose table default is 0, meaning zero duration.
 		/// </summary>
 		[Column("DuringTime"), Default(true, 0)]
-		public TimeSpan DuringTime { get; internal set; }
+		public TimeSpan DuringTime { get; set; }
 
 		[Column("IsOutputAlarmOnWithoutDelay"), NotNull, Default(true, false)]
-		public bool IsOutputAlarmOnWithoutDelay { get; internal set; }
+		public bool IsOutputAlarmOnWithoutDelay { get; set; }
 
 		[Column("IsOutputOnAlways"), NotNull, Default(true, false)]
-		public bool IsOutputOnAlways { get; internal set; }
+		public bool IsOutputOnAlways { get; set; }
 
-		/// <summary>
-		/// The only member here with a public setter.
-		/// </summary>
 		[Column("DeviceId"), NotNull]
 		public Int64 DeviceId { get; set; }
 	}

@@ -65,10 +65,10 @@ namespace obsaTec.Database.Models
 		public bool SendSmsToAll { get; set; }
 
 		/// <summary>
-		/// Holds an output key, matching the 64-bit Outputs.OutputId.
+		/// The number of the output switched on at arming (DeviceSettings.OutputArmNumber).
 		/// </summary>
 		[Column("OutputArmId")]
-		public Int64 OutputArmId { get; set; }
+		public Int64 OutputArmNumber { get; set; }
 
 		[Column("Indicator"), NotNull]
 		public int Indicator { get; set; }
