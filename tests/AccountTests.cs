@@ -59,10 +59,11 @@ namespace Tests
             Assert.Contains("\"Success\":true", http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
         }
 
+        /// <summary>The server's device of the IMEI; null when it holds none.</summary>
         public static ServerStandIn.Unit ServerDevice(string imei)
         {
             lock (Server.Gate)
-                return Server.Devices.Single(d => d.Number == imei);
+                return Server.Devices.SingleOrDefault(d => d.Number == imei);
         }
 
         /// <summary>The device registered by SMS gets its IMEI and password, as its settings would give it.</summary>
@@ -117,6 +118,44 @@ namespace Tests
             ServerHolds(Login, "Garage", NewImei());
             RegisterDeviceBySms();
             Imei = GiveImei();
+        }
+    }
+
+    /// <summary>
+    /// PhoneAndAccount, the user logged in (the phone's device synced to the server) and the
+    /// socket open. The server's id for the device is not the phone's row id of it.
+    /// </summary>
+    public class LoggedIn : PhoneAndAccount
+    {
+        /// <summary>The server's device, as the server holds it.</summary>
+        public ServerStandIn.Unit Unit { get; }
+
+        public LoggedIn()
+        {
+            // The device synced next takes the id after the server's last one: where that is the
+            // phone's row id, the account holds one more device first.
+            long last;
+            lock (Server.Gate)
+                last = Server.Devices.Max(d => d.DeviceId);
+            if (last + 1 == DataHelper.Instance.GetMainDevice().Id)
+                ServerHolds(Login, "Shed", NewImei());
+            LogIn(Login);
+            WaitForPage<MainPage>();
+            Unit = ServerDevice(Imei);
+            Assert.NotEqual((long)DataHelper.Instance.GetMainDevice().Id, Unit.DeviceId);
+
+            var logs = Core.Logging.Logger.Logs.Count;
+            Phone.Sleep();
+            Phone.Resume();
+            WaitUntil(() => Core.Logging.Logger.Logs.ToArray().Skip(logs).Any(l => l?.Contains("connection opened") == true)
+                && Server.Connected.Contains(Unit.Owner), "the socket connected");
+        }
+
+        /// <summary>Reads the server's state of the device.</summary>
+        public T Held<T>(Func<ServerStandIn.Unit, T> read)
+        {
+            lock (Server.Gate)
+                return read(Unit);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -90,6 +91,10 @@ namespace Tests
             WaitUntil(() => LogSince(mark).Any(l => l.Contains(text)), "\"" + text + "\"", seconds);
             return LogSince(mark).First(l => l.Contains(text));
         }
+
+        /// <summary>The element and all its logical descendants.</summary>
+        public static IEnumerable<Element> Descendants(Element root) =>
+            new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(Descendants));
 
         /// <summary>Taps an item of the side menu.</summary>
         public static void TapMenu(string itemName)

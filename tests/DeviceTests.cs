@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using obsaTec;
 using obsaTec.Database;
 using obsaTec.Database.Models;
 using obsaTec.Helpers;
-using obsaTec.Models;
 using obsaTec.ViewModels;
 using obsaTec.Views;
 using Plugin.Permissions;
@@ -15,6 +13,7 @@ using Xunit;
 using ZXing.Net.Mobile.Forms;
 using static Tests.AppDriver;
 using static Tests.DeviceDriver;
+using static Tests.AccountDriver;
 using Phone = PhoneHost.Phone;
 
 namespace Tests
@@ -22,20 +21,9 @@ namespace Tests
     /// <summary>The user's steps on the device pages.</summary>
     static class DeviceDriver
     {
-        static readonly Random random = new Random();
-
-        /// <summary>An IMEI that no other test holds.</summary>
-        public static string NewImei() => "35" + random.NextInt64(1_000_000_000_000, 9_999_999_999_999);
-
-        /// <summary>A user name (the login is a phone number) that no other test holds.</summary>
-        public static string NewUser() => "+79" + random.NextInt64(100_000_000, 999_999_999);
-
-        static IEnumerable<Element> All(Element root) =>
-            new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
-
         /// <summary>The user taps the page's button that shows this text.</summary>
         public static void Press(Page page, string text) =>
-            ((IButtonController)All(page).OfType<Button>().First(b => b.Text == text)).SendClicked();
+            ((IButtonController)Descendants(page).OfType<Button>().First(b => b.Text == text)).SendClicked();
 
         /// <summary>The user holds the camera over a barcode of the text.</summary>
         public static void ShowBarcode(CustomScannerPage scanner, string text)
@@ -49,19 +37,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// The user makes an account on the server, leaves through the side menu's Exit and logs
-        /// in; the login ends on device registration when the server holds no device of it.
+        /// The user logs in to a new account on the server; the login ends on device registration,
+        /// as the server holds no device of it. Returns the login.
         /// </summary>
-        public static void LogIn(string user)
+        public static string LogInToNewAccount()
         {
-            Assert.True(ObsaTecAPI.Instance.CreateUserAccount(new AccountInformation { UserName = user, Password = "secret1" }).Result.Success);
-            TapMenu("exit");
-            WaitForPage<AuthorisePage>();
-            var vm = Vm<AuthoriseViewModel>();
-            vm.Login = user;
-            vm.Password = "secret1";
-            vm.ProceedCommand.Execute(null);
+            var login = NewAccount();
+            LogIn(login);
             WaitForPage<DeviceRegisterPage>();
+            return login;
         }
 
         /// <summary>Fills the device's fields on the registration page or the add/edit page.</summary>
@@ -79,8 +63,7 @@ namespace Tests
         {
             if (!(Phone.Shown is SelectDevicePage))
             {
-                TapMenu("chooseDevicePage");
-                WaitUntil(() => Phone.Shown is SelectDevicePage && !((MasterDetailPage)Phone.App.MainPage).IsPresented, "SelectDevicePage");
+                SmsDriver.Open<SelectDevicePage>("chooseDevicePage");
             }
             return Vm<SelectDeviceViewModel>();
         }
@@ -117,19 +100,13 @@ namespace Tests
         {
             var cell = (ViewCell)((SelectDevicePage)Phone.Shown).FindByName<ListView>("list").ItemTemplate.CreateContent();
             cell.BindingContext = Listed(name);
-            bool Shows(string box) => All(cell.View).OfType<Image>().Single(i => ((FileImageSource)i.Source).File == box).IsVisible;
+            bool Shows(string box) => Descendants(cell.View).OfType<Image>().Single(i => ((FileImageSource)i.Source).File == box).IsVisible;
             return (Shows("CheckboxONBlack"), Shows("CheckboxOFFBlack"));
         }
 
         public static Devices Stored(string name) => DataHelper.Instance.GetDevices().Single(d => d.Name == name);
 
         public static string[] Journal() => DataHelper.Instance.GetAllEvents().Select(e => e.EventText).ToArray();
-
-        public static ServerStandIn.Unit OnServer(string imei)
-        {
-            lock (Server.Gate)
-                return Server.Devices.SingleOrDefault(d => d.Number == imei);
-        }
     }
 
     /// <summary>The first device, registered on the page that the first start opens.</summary>
@@ -177,12 +154,12 @@ namespace Tests
         public void FirstDeviceOnlineIsRegisteredOnTheServerThenSavedAndMadeTheAppsDevice()
         {
             RegisterDeviceBySms();
-            LogIn(NewUser());
+            LogInToNewAccount();
             var taken = NewImei();
             Fill(Vm<DeviceRegisterViewModel>(), "Home", taken);
             Vm<DeviceRegisterViewModel>().ProceedCommand.Execute(null);
             WaitForPage<MainPage>();
-            LogIn(NewUser());
+            LogInToNewAccount();
             Assert.Empty(DataHelper.Instance.GetDevices());
 
             var vm = Vm<DeviceRegisterViewModel>();
@@ -202,7 +179,7 @@ namespace Tests
             Fill(vm, "Flat", ownImei);
             vm.ProceedCommand.Execute(null);
             WaitForPage<MainPage>();
-            var onServer = OnServer(ownImei);
+            var onServer = ServerDevice(ownImei);
             Assert.Equal(("Flat", "+79005554433", "1234"), (onServer.Name, onServer.MainSim, onServer.Password));
             var device = Stored("Flat");
             Assert.Equal((ownImei, (long)onServer.DeviceId, true), (device.Number, (long)device.DeviceId, device.IsMain));
@@ -268,13 +245,13 @@ namespace Tests
     {
         public class Online
         {
-            public string User { get; } = NewUser();
+            public string User { get; }
             public string HomeImei { get; } = NewImei();
 
             public Online()
             {
                 RegisterDeviceBySms();
-                LogIn(User);
+                User = LogInToNewAccount();
                 Fill(Vm<DeviceRegisterViewModel>(), "Home", HomeImei);
                 Vm<DeviceRegisterViewModel>().ProceedCommand.Execute(null);
                 WaitForPage<MainPage>();
@@ -312,7 +289,7 @@ namespace Tests
             vm.DevicePassword = "4321";
             Assert.Empty(Save(() => vm.EditDeviceCommand.Execute(null)));
             var dacha = Stored("Dacha");
-            Assert.Equal((imei, (long)OnServer(imei).DeviceId, true), (dacha.Number, (long)dacha.DeviceId, dacha.IsMain));
+            Assert.Equal((imei, (long)ServerDevice(imei).DeviceId, true), (dacha.Number, (long)dacha.DeviceId, dacha.IsMain));
             Assert.False(App.Instance.UseOnlySMS);
         }
 
@@ -330,10 +307,10 @@ namespace Tests
                 var alerts = Add(name, imeiTyped, password);
                 Assert.Contains(alert, string.Join("\n", alerts));
             }
-            Assert.Null(OnServer(imei));
+            Assert.Null(ServerDevice(imei));
             Assert.Empty(Add("Barn", imei, "1234"));
             var device = Stored("Barn");
-            Assert.Equal((imei, (long)OnServer(imei).DeviceId, false), (device.Number, (long)device.DeviceId, device.IsMain));
+            Assert.Equal((imei, (long)ServerDevice(imei).DeviceId, false), (device.Number, (long)device.DeviceId, device.IsMain));
             Assert.Contains("DeviceAddedBarn", Journal());
         }
 
@@ -347,8 +324,8 @@ namespace Tests
             var imei = NewImei();
             Fill(Vm<AddOrEditDeviceViewModel>(), "Workshop 2", imei, "5678", "+79007778899", "*105#");
             Assert.Empty(Save(() => Vm<AddOrEditDeviceViewModel>().EditDeviceCommand.Execute(null)));
-            Assert.Null(OnServer(oldImei));
-            var onServer = OnServer(imei);
+            Assert.Null(ServerDevice(oldImei));
+            var onServer = ServerDevice(imei);
             Assert.Equal(("Workshop 2", "+79007778899", "*105#", "5678"), (onServer.Name, onServer.MainSim, onServer.MainBalanceCode, onServer.Password));
             var device = Stored("Workshop 2");
             Assert.Equal((imei, "+79007778899", "*105#", "5678"), (device.Number, device.MainSim, device.MainBalanceCode, device.Password));
@@ -367,7 +344,7 @@ namespace Tests
             WaitForLine(mark, "AlertError | DeleteMain");
 
             DeviceList().Delete(Listed("Spare"));
-            WaitUntil(() => OnServer(imei) == null, "the server to delete Spare");
+            WaitUntil(() => ServerDevice(imei) == null, "the server to delete Spare");
             WaitUntil(() => !DataHelper.Instance.GetDevices().Any(d => d.Name == "Spare"), "Spare deleted on the phone");
             Assert.DoesNotContain(DeviceList().DevicesList, d => d.Name == "Spare");
             Assert.Contains("Device Spare Deleted", Journal());

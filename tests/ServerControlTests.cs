@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using obsaTec;
 using obsaTec.Database;
 using obsaTec.Models.Enums;
-using obsaTec.Services;
 using obsaTec.Styles;
 using obsaTec.ViewModels;
 using obsaTec.Views;
-using ServerStandIn;
 using Xamarin.Forms;
 using Xunit;
 using static Tests.AppDriver;
@@ -17,69 +14,11 @@ using Phone = PhoneHost.Phone;
 
 namespace Tests
 {
-    /// <summary>The user's steps in server mode, on the stand-in (AppDriver.Server).</summary>
-    public static class ServerDriver
+    public class ServerMainPageTests : IClassFixture<LoggedIn>
     {
-        static int sessions;
+        readonly LoggedIn session;
 
-        /// <summary>
-        /// One logged-in session for a test class: the device registered by SMS gets an IMEI and a
-        /// password, the user logs in through AuthorisePage on an account of the stand-in, and the
-        /// socket is opened by switching the app away and back.
-        /// </summary>
-        public class LoggedIn
-        {
-            public Unit Unit { get; }
-
-            public LoggedIn()
-            {
-                var n = ++sessions;
-                // The login field is a phone number.
-                var user = $"+795{Environment.ProcessId % 1000000:D6}{n:D2}";
-                var imei = (350000000000000L + Environment.ProcessId % 100000 * 100 + n).ToString();
-                RegisterDeviceBySms();
-                var device = Device();
-                device.Number = imei;
-                device.Password = "1234";
-                DataHelper.Instance.EditDevice(device);
-                lock (Server.Gate)
-                {
-                    Server.Accounts.Add(new Account { UserId = 100 + n, UserName = user, Password = "Secret123" });
-                    // The server numbers its devices apart from the phone's own ids.
-                    var last = typeof(StandIn).GetField("lastDeviceId", BindingFlags.NonPublic | BindingFlags.Instance);
-                    last.SetValue(Server, Math.Max((long)last.GetValue(Server), 1000L * n));
-                }
-
-                TapMenu("exit");
-                WaitForPage<AuthorisePage>();
-                var vm = Vm<AuthoriseViewModel>();
-                vm.Login = user;
-                vm.Password = "Secret123";
-                vm.ProceedCommand.Execute(null);
-                WaitForPage<MainPage>();
-                lock (Server.Gate)
-                    Unit = Server.Devices.Single(d => d.Number == imei);
-
-                Phone.Sleep();
-                Phone.Resume();
-                var socket = typeof(SocketHelper).GetField("socket", BindingFlags.NonPublic | BindingFlags.Instance);
-                WaitUntil(() => ((Websockets.IWebSocketConnection)socket.GetValue(App.Instance.SocketHelper))?.IsOpen == true, "the socket");
-            }
-        }
-
-        /// <summary>Reads the stand-in's state of the device.</summary>
-        public static T Held<T>(this LoggedIn session, Func<Unit, T> read)
-        {
-            lock (Server.Gate)
-                return read(session.Unit);
-        }
-    }
-
-    public class ServerMainPageTests : IClassFixture<ServerDriver.LoggedIn>
-    {
-        readonly ServerDriver.LoggedIn session;
-
-        public ServerMainPageTests(ServerDriver.LoggedIn session) => this.session = session;
+        public ServerMainPageTests(LoggedIn session) => this.session = session;
 
         [Fact]
         public void ArmAndDisarm()
@@ -184,11 +123,11 @@ namespace Tests
         }
     }
 
-    public class ServerSensorTests : IClassFixture<ServerDriver.LoggedIn>
+    public class ServerSensorTests : IClassFixture<LoggedIn>
     {
-        readonly ServerDriver.LoggedIn session;
+        readonly LoggedIn session;
 
-        public ServerSensorTests(ServerDriver.LoggedIn session) => this.session = session;
+        public ServerSensorTests(LoggedIn session) => this.session = session;
 
         /// <summary>Does the user's step and returns the toast the device's answer gives.</summary>
         static string Answered(Action step)
@@ -249,13 +188,6 @@ namespace Tests
             Assert.Equal("IsOff", Tile((Page)Phone.Shown, "DeviceGrid", "UnwiredInput 3").TileImageLabelText);
         }
 
-        static TermoSensorViewModel OpenSensor(int number)
-        {
-            Tap(Tile(Open<TemperaturePage>("temperaturePage"), "Grid", "TermoSensor № " + number));
-            WaitForPage<TermoSensorPage>();
-            return Vm<TermoSensorViewModel>();
-        }
-
         [Fact]
         public void ReadATemperature()
         {
@@ -266,8 +198,9 @@ namespace Tests
             Answered(() => vm.TurnOnOffCommand.Execute("1"));
 
             vm.GetTermCommand.Execute(null);
-            WaitUntil(() => Sensor(1).ActualDegree == 18.5, "the reading stored");
-            Assert.Equal("Now 18.5°", vm.CurrentTermo);
+            // The reading is stored before the page shows it.
+            WaitUntil(() => vm.CurrentTermo == "Now 18.5°", "the reading shown");
+            Assert.Equal(18.5, Sensor(1).ActualDegree);
             Back<TemperaturePage>();
             Assert.Equal("18.5°", Tile((Page)Phone.Shown, "Grid", "TermoSensor № 1").TileImageLabelText);
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Core.Data;
@@ -17,7 +16,6 @@ using Xamarin.Forms;
 using Xunit;
 using static Tests.AppDriver;
 using static Tests.SmsDriver;
-using static Tests.AccountDriver;
 using static Tests.SettingsDriver;
 using Phone = PhoneHost.Phone;
 
@@ -37,31 +35,6 @@ namespace Tests
         public static Settings6 StoredSettings() => DataManager<Settings6>.Instance.GetAllEntries().Single(s => s.DeviceId == Device().Id);
 
         public static string[] Phones() => DataHelper.Instance.GetPhones(Device().Id).OrderBy(p => p.Position).Select(p => p.PhoneNumber).ToArray();
-
-        public static IEnumerable<Element> Descendants(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
-    }
-
-    /// <summary>
-    /// The device registered by SMS with an IMEI, and the user logged in to a new account that holds
-    /// another device first (so the phone's row id and the server's id differ); the socket is open.
-    /// </summary>
-    public class LoggedIn
-    {
-        public readonly string Imei;
-
-        public LoggedIn()
-        {
-            var login = NewAccount();
-            ServerHolds(login, "Garage", NewImei());
-            RegisterDeviceBySms();
-            Imei = GiveImei();
-            LogIn(login);
-            WaitForPage<MainPage>();
-            Phone.Sleep();
-            Phone.Resume();
-            WaitUntil(() => Server.Connected.Any(a => a.UserName == login), "the socket connected");
-        }
     }
 
     public class SmsSettingsTests : IClassFixture<Registered>
@@ -238,15 +211,9 @@ namespace Tests
 
     public class ServerSettingsTests : IClassFixture<LoggedIn>
     {
-        readonly ServerStandIn.Unit unit;
+        readonly LoggedIn session;
 
-        public ServerSettingsTests(LoggedIn session) => unit = ServerDevice(session.Imei);
-
-        T Held<T>(Func<ServerStandIn.Unit, T> value)
-        {
-            lock (Server.Gate)
-                return value(unit);
-        }
+        public ServerSettingsTests(LoggedIn session) => this.session = session;
 
         [Fact]
         public void Control24OfWiredAndWirelessInputs()
@@ -261,12 +228,12 @@ namespace Tests
             vm.SelectedPhone = vm.GetPhones.Single(p => p.Position == 5);
             vm.PhoneNumber = "+79001234567";
             vm.ChangePhomeNumberCommand.Execute(null);
-            WaitUntil(() => Held(u => u.Phones[4]) == "+79001234567", "the phone sent next");
-            Assert.Equal(new[] { false, true, false, false }, Held(u => u.Inputs.Where(i => i.InputType).Select(i => i.IsControl24On).ToArray()));
+            WaitUntil(() => session.Held(u => u.Phones[4]) == "+79001234567", "the phone sent next");
+            Assert.Equal(new[] { false, true, false, false }, session.Held(u => u.Inputs.Where(i => i.InputType).Select(i => i.IsControl24On).ToArray()));
 
             vm.OnUnwiredInput5 = true;
             vm.SetUnwired24Command.Execute(null);
-            WaitUntil(() => Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 5).IsControl24On), "wireless input 5 under control");
+            WaitUntil(() => session.Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 5).IsControl24On), "wireless input 5 under control");
             // One toast a press.
             Assert.Equal(2, LogSince(mark).Count(l => l.StartsWith("Toast: ")));
             Open<MainPage>("mainPage");
@@ -280,7 +247,7 @@ namespace Tests
             vm.SelectedPhone = vm.GetPhones.Single(p => p.Position == 2);
             vm.PhoneNumber = "+79005554433";
             vm.ChangePhomeNumberCommand.Execute(null);
-            WaitUntil(() => Held(u => u.Phones[1]) == "+79005554433", "the server's phone 2");
+            WaitUntil(() => session.Held(u => u.Phones[1]) == "+79005554433", "the server's phone 2");
             Assert.Equal("+79005554433", Phones()[1]);
         }
 
@@ -289,8 +256,8 @@ namespace Tests
         {
             lock (Server.Gate)
             {
-                unit.Settings["ArmDelay"] = 30;
-                unit.Settings["OutputArmNumber"] = 7;
+                session.Unit.Settings["ArmDelay"] = 30;
+                session.Unit.Settings["OutputArmNumber"] = 7;
             }
             var vm = GeneralSettings();
             WaitUntil(() => vm.GuardOn == "30", "the server's settings shown");
@@ -301,7 +268,7 @@ namespace Tests
             Phone.Answers.Enqueue("Save");
             Back<SettingsPage>();
             WaitUntil(() => StoredSettings().DisarmDelay == 15, "the settings saved");
-            Assert.Equal((30, 15, 7, 2), Held(u => ((int)u.Settings["ArmDelay"], (int)u.Settings["DisarmDelay"], (int)u.Settings["OutputArmNumber"], (int)u.Settings["Indicator"])));
+            Assert.Equal((30, 15, 7, 2), session.Held(u => ((int)u.Settings["ArmDelay"], (int)u.Settings["DisarmDelay"], (int)u.Settings["OutputArmNumber"], (int)u.Settings["Indicator"])));
             Assert.Contains("OnExitWhenGuardOn: OnRele1", LastEvent());
         }
 
@@ -318,8 +285,8 @@ namespace Tests
             vm.Name = "Gate";
             vm.IsOutputAlarmOn2 = true;
             Back<ControlZonePage>();
-            WaitUntil(() => Held(u => u.Inputs.Single(i => i.InputType && i.Number == 3).Name) == "Gate", "the server's input renamed");
-            Assert.Equal(0, Held(u => u.Inputs.Single(i => i.InputType && i.Number == 3).IsOn));
+            WaitUntil(() => session.Held(u => u.Inputs.Single(i => i.InputType && i.Number == 3).Name) == "Gate", "the server's input renamed");
+            Assert.Equal(0, session.Held(u => u.Inputs.Single(i => i.InputType && i.Number == 3).IsOn));
             var input = DataManager<Inputs>.Instance.GetAllEntries().Single(i => i.DeviceId == Device().Id && i.InputType && i.Number == 3);
             Assert.Equal("Gate", input.Name);
             Assert.Equal(new[] { false, true, false, false }, DataHelper.Instance.GetOutputAlarms(input.Id).Select(a => a.IsOutputAlarmOn));
@@ -327,8 +294,8 @@ namespace Tests
             Tap(Tile(zone, "Grid", "UnwiredInput № 4"));
             WaitForPage<UnwiredInputDetailPage>();
             Vm<UnwiredInputDetailsViewModel>().ActivateInputOn = false;
-            WaitUntil(() => Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 4).IsOn) == 0, "wireless input 4 off");
-            Assert.Equal(1, Held(u => u.Inputs.Single(i => i.InputType && i.Number == 4).IsOn));
+            WaitUntil(() => session.Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 4).IsOn) == 0, "wireless input 4 off");
+            Assert.Equal(1, session.Held(u => u.Inputs.Single(i => i.InputType && i.Number == 4).IsOn));
             Back<ControlZonePage>();
         }
 

@@ -82,6 +82,14 @@ namespace Tests
 
         public static SensorState Sensor(int number) => DataHelper.Instance.GetTempSensorsState(Device().Id).Single(s => s.Number == number);
 
+        /// <summary>Opens the temperature sensor's page from the temperature page.</summary>
+        public static TermoSensorViewModel OpenSensor(int number)
+        {
+            Tap(Tile(Open<TemperaturePage>("temperaturePage"), "Grid", "TermoSensor № " + number));
+            WaitForPage<TermoSensorPage>();
+            return Vm<TermoSensorViewModel>();
+        }
+
         /// <summary>The text in column 1 of the grid row whose column 0 reads name.</summary>
         public static string Cell(Grid grid, string name)
         {
@@ -318,13 +326,6 @@ namespace Tests
 
     public class SmsTemperatureTests : IClassFixture<Registered>
     {
-        static TermoSensorViewModel OpenSensor(int number)
-        {
-            Tap(Tile(Open<TemperaturePage>("temperaturePage"), "Grid", "TermoSensor № " + number));
-            WaitForPage<TermoSensorPage>();
-            return Vm<TermoSensorViewModel>();
-        }
-
         [Fact]
         public void ReadTheTemperatures()
         {

@@ -1,7 +1,6 @@
 using System.Linq;
 using Core;
 using Core.Views;
-using obsaTec;
 using obsaTec.Database;
 using obsaTec.Views;
 using PhoneHost;
@@ -90,10 +89,7 @@ namespace Tests
         public void ResumeWithThePinOnPushesThePinPageOverTheCurrentPage()
         {
             RegisterDeviceBySms();
-            var account = DataHelper.Instance.GetAccountInformation();
-            account.IsSecuredByPhonePassword = true;
-            DataHelper.Instance.SaveAccountInformation(account);
-            App.IsDevicePasswordShow = true;
+            AccountDriver.SetPin(true);
 
             Phone.Sleep();
             Phone.Resume();
