@@ -455,8 +455,8 @@ namespace Tests
             Assert.Equal(new[] { 1 }, Incoming.GetCurrentTemperature("T1:21\nT2:warm\nT3:22").Select(s => s.Number));
             Assert.Empty(Incoming.GetCurrentTemperature("Температура:\nT1:21"));
 
-            var set = Incoming.GetSensorState("T2=+24: OK");
-            Assert.Equal((2, 24.0), (set.Number, set.SetDegree));
+            // A target keeps its sign.
+            Assert.Equal(new[] { "2 24", "1 -5" }, new[] { "T2=+24: OK", "T1=-5: OK" }.Select(r => Incoming.GetSensorState(r)).Select(s => $"{s.Number} {s.SetDegree}"));
 
             Assert.Equal(new[] { "2 On", "2 Off" }, new[] { "Датчик 2 вкл", "Датчик 2 выкл" }.Select(r => Incoming.OnOffSensor(r)).Select(s => $"{s.Number} {s.IsOn}"));
 

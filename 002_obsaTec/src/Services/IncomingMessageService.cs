@@ -210,7 +210,7 @@ namespace obsaTec.Services
             }
 
             //degree
-            int.TryParse(temp.Substring(4), out var degree);
+            int.TryParse(temp.Substring(3), out var degree);
             // A value of 0, or one that does not parse, leaves the set point unset.
             if (degree != 0)
             {
