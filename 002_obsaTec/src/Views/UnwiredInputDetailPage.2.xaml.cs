@@ -149,11 +149,11 @@ namespace obsaTec.Views
             content.Children.Add(Caption("VoiceCallOnNumber"));
             content.Children.Add(NumberRow("VoiceCallOnNumber"));
 
-            content.Children.Add(Row(Caption("UseRecordInCall"), Check("VideoSaveToSD")));
-            content.Children.Add(Row(Caption("UseRecordAlarm"), Check("VideoSaveToSD")));
-            content.Children.Add(Row(Caption("VideoCall"), Check("VideoSaveToSD")));
-            content.Children.Add(Row(Caption("SendAlarmOnServer"), Check("VideoSaveToSD")));
-            content.Children.Add(Row(Caption("SendSMSIfServerUnavailable"), Check("VideoSaveToSD")));
+            content.Children.Add(Row(Caption("UseRecordInCall"), Check("UseRecordInCall")));
+            content.Children.Add(Row(Caption("UseRecordAlarm"), Check("UseRecordAlarm")));
+            content.Children.Add(Row(Caption("VideoCall"), Check("VideoCall")));
+            content.Children.Add(Row(Caption("SendAlarmOnServer"), Check("SendAlarmOnServer")));
+            content.Children.Add(Row(Caption("SendSMSIfServerUnavailable"), Check("SendSMSIfServerUnavailable")));
             content.Children.Add(NumberRow("SendSmsIfServerUnavailablePhone"));
 
             content.Children.Add(Caption("SaveToSD"));
@@ -161,8 +161,8 @@ namespace obsaTec.Views
             content.Children.Add(Row(Caption("Video"), new ExtendedTimePicker(), Check("VideoSaveToSD")));
 
             content.Children.Add(Caption("OnExit"));
-            content.Children.Add(ExitRow("Exit1", "Time"));
-            content.Children.Add(OutputRow(""));
+            content.Children.Add(ExitRow("Exit1", "Time1"));
+            content.Children.Add(OutputRow("1"));
             content.Children.Add(ExitRow("Exit2", "Time2"));
             content.Children.Add(OutputRow("2"));
             content.Children.Add(ExitRow("Exit3", "Time3"));

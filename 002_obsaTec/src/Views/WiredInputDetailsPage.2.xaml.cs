@@ -16,7 +16,7 @@ namespace obsaTec.Views
         ExtendedPicker picker;
 
         /// <summary>
-        /// Builds the page in code; exit 1 binds unsuffixed properties, exits 2–4 append "2"–"4",
+        /// Builds the page in code; exits 1–4 append "1"–"4",
         /// and checkbox rows bind prefix plus 1–8.
         /// </summary>
         private void InitializeComponent()
@@ -156,11 +156,11 @@ namespace obsaTec.Views
             content.Children.Add(TranslatedLabel("VoiceCallOnNumber"));
             content.Children.Add(NumberedCheckBoxes("VoiceCallOnNumber"));
 
-            content.Children.Add(Row(TranslatedLabel("UseRecordInCall"), BoundCheckBox("VideoSaveToSD")));
-            content.Children.Add(Row(TranslatedLabel("UseRecordAlarm"), BoundCheckBox("VideoSaveToSD")));
-            content.Children.Add(Row(TranslatedLabel("VideoCall"), BoundCheckBox("VideoSaveToSD")));
-            content.Children.Add(Row(TranslatedLabel("SendAlarmOnServer"), BoundCheckBox("VideoSaveToSD")));
-            content.Children.Add(Row(TranslatedLabel("SendSMSIfServerUnavailable"), BoundCheckBox("VideoSaveToSD")));
+            content.Children.Add(Row(TranslatedLabel("UseRecordInCall"), BoundCheckBox("UseRecordInCall")));
+            content.Children.Add(Row(TranslatedLabel("UseRecordAlarm"), BoundCheckBox("UseRecordAlarm")));
+            content.Children.Add(Row(TranslatedLabel("VideoCall"), BoundCheckBox("VideoCall")));
+            content.Children.Add(Row(TranslatedLabel("SendAlarmOnServer"), BoundCheckBox("SendAlarmOnServer")));
+            content.Children.Add(Row(TranslatedLabel("SendSMSIfServerUnavailable"), BoundCheckBox("SendSMSIfServerUnavailable")));
             content.Children.Add(NumberedCheckBoxes("SendSmsIfServerUnavailablePhone"));
 
             content.Children.Add(TranslatedLabel("SaveToSD"));
@@ -175,7 +175,7 @@ namespace obsaTec.Views
                 BoundCheckBox("VideoSaveToSD")));
 
             content.Children.Add(TranslatedLabel("OnExit"));
-            AddExit(content, "Exit1", "");
+            AddExit(content, "Exit1", "1");
             AddExit(content, "Exit2", "2");
             AddExit(content, "Exit3", "3");
             AddExit(content, "Exit4", "4");
