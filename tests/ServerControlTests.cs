@@ -165,14 +165,15 @@ namespace Tests
             int Held(int number, bool type) => session.Held(u => u.Inputs.Single(i => i.Number == number && i.InputType == type).IsOn);
             var main = Open<MainPage>("mainPage");
             Tap(Tile(main, "DeviceGrid", "WiredInput  2"));
-            WaitForPage<WiredInputPage>();
+            var page = WaitForPage<WiredInputPage>();
             var wired = Vm<WiredInputViewModel>();
+            string StateShown() => Descendants(page).OfType<Label>().Single(l => l.Style == Styles.StatusLabelStyle).Text;
 
             Assert.Equal("Input Input 2: IsOff", Answered(() => wired.OnOffCommand.Execute("0")));
-            Assert.Equal(("IsOff", 0), (wired.CurrentStateName, Held(2, true)));
+            Assert.Equal(("IsOff", 0), (StateShown(), Held(2, true)));
             Assert.Equal(SensorIsOn.Off, Input(2, wired: true).IsOn);
             Assert.Equal("Input Input 2: IsOn", Answered(() => wired.OnOffCommand.Execute("1")));
-            Assert.Equal(("NormState", 1), (wired.CurrentStateName, Held(2, true)));
+            Assert.Equal(("NormState", 1), (StateShown(), Held(2, true)));
             Assert.Equal("Input Input 2: IsOn", LastEvent());
             Back<MainPage>();
 

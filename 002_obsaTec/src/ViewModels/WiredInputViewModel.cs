@@ -210,7 +210,6 @@ namespace obsaTec.ViewModels
                 SmsHelper.ReceiveSms -= ReceiveSms;
                 var state = SMSTextService.Instance.Incoming.OnOffInput(message);
                 State.IsOn = state.IsOn;
-                raisePropertyChanged("CurrentStateName");
                 UpdateStateOn();
             }
             catch
@@ -226,6 +225,7 @@ namespace obsaTec.ViewModels
             raisePropertyChanged("ImageSource");
             statusColor = State.IsOn == SensorIsOn.Alarm ? Color.Red : Colors.TileLabelTextColor;
             raisePropertyChanged("StatusColor");
+            raisePropertyChanged("CurrentStateName");
             var eventLog = new LogEvents()
             {
                 EventText = MakeEventMessage(State)
