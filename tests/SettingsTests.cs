@@ -273,8 +273,44 @@ namespace Tests
         }
 
         [Fact]
+        public void GeneralSettingsSavedBeforeTheServersArriveAreKept()
+        {
+            var mark = Mark();
+            // The server is slow: its settings come after the user saved.
+            lock (Server.Gate)
+            {
+                session.Unit.Settings["ArmDelay"] = 45;
+                var vm = GeneralSettings();
+                vm.GuardOn = "50";
+                Phone.Answers.Enqueue("Save");
+                Back<SettingsPage>();
+            }
+            WaitForLine(mark, "GeneralSettingsChanged");
+            Assert.Equal((50, 50L), (session.Held(u => (int)u.Settings["ArmDelay"]), StoredSettings().ArmDelay));
+        }
+
+        [Fact]
         public void AnInputsSettings()
         {
+            // The user ticks the box beside SendAlarmOnServer and exit 1's alarm box, first under its caption, and leaves.
+            void TickAndLeave()
+            {
+                foreach (var (caption, below) in new[] { ("SendAlarmOnServer", 0), ("Exit1", 1) })
+                {
+                    var row = Descendants(Phone.Shown).OfType<StackLayout>().First(r => (r.Children.FirstOrDefault() as Label)?.Text == Core.TranslateCommon.GetString(caption));
+                    var rows = ((StackLayout)row.Parent).Children;
+                    ((IButtonController)Descendants(rows[rows.IndexOf(row) + below]).OfType<Core.Views.CheckBox>().First()).SendClicked();
+                }
+                Back<ControlZonePage>();
+            }
+            // What the server got and exit 1's alarm as stored.
+            (bool, bool, bool) Kept(bool wired, int number)
+            {
+                WaitUntil(() => session.Held(u => u.Inputs.Single(i => i.InputType == wired && i.Number == number).Settings) != null, "the input's settings sent");
+                var sent = session.Held(u => u.Inputs.Single(i => i.InputType == wired && i.Number == number).Settings);
+                var input = DataManager<Inputs>.Instance.GetAllEntries().Single(i => i.DeviceId == Device().Id && i.InputType == wired && i.Number == number);
+                return ((bool)sent["IsSendAlarmToServer"], (bool)sent["IsRecordVideoToSd"], DataHelper.Instance.GetOutputAlarms(input.Id)[0].IsOutputAlarmOn);
+            }
             var zone = Open<ControlZonePage>("controlZonePage");
             Tap(Tile(zone, "Grid", "WiredInput № 3"));
             WaitForPage<WiredInputDetailsPage>();
@@ -284,19 +320,21 @@ namespace Tests
             WaitForLine(mark, "Toast: 3Выключен");
             vm.Name = "Gate";
             vm.IsOutputAlarmOn2 = true;
-            Back<ControlZonePage>();
+            TickAndLeave();
             WaitUntil(() => session.Held(u => u.Inputs.Single(i => i.InputType && i.Number == 3).Name) == "Gate", "the server's input renamed");
             Assert.Equal(0, session.Held(u => u.Inputs.Single(i => i.InputType && i.Number == 3).IsOn));
             var input = DataManager<Inputs>.Instance.GetAllEntries().Single(i => i.DeviceId == Device().Id && i.InputType && i.Number == 3);
             Assert.Equal("Gate", input.Name);
-            Assert.Equal(new[] { false, true, false, false }, DataHelper.Instance.GetOutputAlarms(input.Id).Select(a => a.IsOutputAlarmOn));
+            Assert.Equal(new[] { true, true, false, false }, DataHelper.Instance.GetOutputAlarms(input.Id).Select(a => a.IsOutputAlarmOn));
+            Assert.Equal((true, false, true), Kept(true, 3));
 
             Tap(Tile(zone, "Grid", "UnwiredInput № 4"));
             WaitForPage<UnwiredInputDetailPage>();
             Vm<UnwiredInputDetailsViewModel>().ActivateInputOn = false;
             WaitUntil(() => session.Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 4).IsOn) == 0, "wireless input 4 off");
             Assert.Equal(1, session.Held(u => u.Inputs.Single(i => i.InputType && i.Number == 4).IsOn));
-            Back<ControlZonePage>();
+            TickAndLeave();
+            Assert.Equal((true, false, true), Kept(false, 4));
         }
 
         [Fact]

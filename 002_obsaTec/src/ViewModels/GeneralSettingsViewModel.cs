@@ -44,7 +44,7 @@ namespace obsaTec.ViewModels
         public void Init(int deviceId = 1)
         {
             // In server mode this asks for fresh settings while the local copy below is loaded;
-            // the reply, stored by SocketHelper, replaces it on the page.
+            // the reply, stored by SocketHelper, replaces it on the page unless the user saved first.
             if (!App.Instance.UseOnlySMS)
             {
                 SocketHelper.MessagesReceived += SocketHelper_SettingsReceived;
@@ -130,6 +130,7 @@ namespace obsaTec.ViewModels
                         this.exit = this.deviceSettings.OutputArmNumber + 2;
                     }
 
+                    SocketHelper.MessagesReceived -= SocketHelper_SettingsReceived;
                     App.Instance.SocketHelper.Send(new DeviceEditSettingsReq6()
                     {
                         DeviceId = App._deviceId,
