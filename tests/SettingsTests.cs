@@ -312,6 +312,8 @@ namespace Tests
             Phone.Back();
             Assert.False(image.IsVisible);
             Assert.IsType<PhotoPage>(Phone.Shown);
+            ((IButtonController)Descendants(page.toolbar).OfType<Button>().Single(b => b.IsVisible && b.ImageSource is FileImageSource f && f.File == "menuBlack.png")).SendClicked();
+            Assert.True(((MasterDetailPage)Phone.App.MainPage).IsPresented);
         }
     }
 
