@@ -14,7 +14,8 @@ namespace PhoneHost
     {
         public event SMSEventHandler ReceiveSms;
 
-        public List<SimInfo> GetSimInfo() => Phone.Sims.ToList();
+        /// <summary>Null when the phone has no SIM, as Android's service answers with no active subscription.</summary>
+        public List<SimInfo> GetSimInfo() => Phone.Sims.Count == 0 ? null : Phone.Sims.ToList();
 
         public bool Send(string phoneNumber, string msg)
         {
