@@ -252,6 +252,25 @@ namespace Tests
         }
     }
 
+    public class AccountSwitchTests
+    {
+        [Fact]
+        public void AfterLogOutTheSocketMovesToTheNextAccount()
+        {
+            string first = NewAccount(), second = NewAccount(), imei = NewImei();
+            ServerHolds(first, "Garage", NewImei());
+            ServerHolds(second, "Banya", imei);
+            RegisterDeviceBySms();
+            LogIn(first);
+            WaitForPage<MainPage>();
+            WaitUntil(() => Server.Connected.Any(a => a.UserName == first), "the first account's socket");
+
+            LogIn(second);
+            WaitForPage<MainPage>();
+            WaitUntil(() => Server.Connected.Contains(ServerDevice(imei).Owner) && !Server.Connected.Any(a => a.UserName == first), "the second account's socket alone");
+        }
+    }
+
     public class SyncErrorTests
     {
         [Theory]
@@ -280,6 +299,24 @@ namespace Tests
 
     public class SmsOnlyTests : IClassFixture<SmsDriver.Registered>
     {
+        [Fact]
+        public void UseOnlySmsWithNoSimInThePhoneShowsNoSim()
+        {
+            var sims = Phone.Sims.ToList();
+            Phone.Sims.Clear();
+            try
+            {
+                var mark = Mark();
+                SignInPage().UseOnlySMSCommand.Execute(null);
+                Assert.Contains("AlertError | NoSim", WaitForLine(mark, "Alert: "));
+                Assert.IsType<AuthorisePage>(Phone.Shown);
+            }
+            finally
+            {
+                Phone.Sims.AddRange(sims);
+            }
+        }
+
         [Fact]
         public void UseOnlySmsOpensTheMainPageThePinPageOrDeviceRegistration()
         {

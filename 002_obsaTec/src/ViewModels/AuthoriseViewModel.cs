@@ -217,6 +217,7 @@ namespace obsaTec.ViewModels
 
                 if (response.Success)
                 {
+                    App.Instance.SocketHelper.Open();
                     var savedAccount = DataHelper.Instance.GetAccountInformation();
                     // A saved account with an empty user name was created by SMS-only mode, so it
                     // is simply replaced. If a different user signs in, the whole local database
