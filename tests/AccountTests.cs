@@ -139,14 +139,12 @@ namespace Tests
                 last = Server.Devices.Max(d => d.DeviceId);
             if (last + 1 == DataHelper.Instance.GetMainDevice().Id)
                 ServerHolds(Login, "Shed", NewImei());
+            var logs = Core.Logging.Logger.Logs.Count;
             LogIn(Login);
             WaitForPage<MainPage>();
             Unit = ServerDevice(Imei);
             Assert.NotEqual((long)DataHelper.Instance.GetMainDevice().Id, Unit.DeviceId);
 
-            var logs = Core.Logging.Logger.Logs.Count;
-            Phone.Sleep();
-            Phone.Resume();
             WaitUntil(() => Core.Logging.Logger.Logs.ToArray().Skip(logs).Any(l => l?.Contains("connection opened") == true)
                 && Server.Connected.Contains(Unit.Owner), "the socket connected");
         }

@@ -266,6 +266,7 @@ namespace Tests
         public void TappingADeviceWithImeiMakesItMainAndAuthorisesTheSocketOneWithoutAsksForIt()
         {
             Phone.Sleep();
+            WaitUntil(() => !Server.Connected.Any(a => a.UserName == online.User), "the socket closed");
             var logs = Core.Logging.Logger.Logs.Count;
             Phone.Resume();
             WaitUntil(() => Core.Logging.Logger.Logs.ToArray().Skip(logs).Any(l => l?.Contains("connection opened") == true), "the socket");
