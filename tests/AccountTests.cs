@@ -139,14 +139,12 @@ namespace Tests
                 last = Server.Devices.Max(d => d.DeviceId);
             if (last + 1 == DataHelper.Instance.GetMainDevice().Id)
                 ServerHolds(Login, "Shed", NewImei());
+            var logs = Core.Logging.Logger.Logs.Count;
             LogIn(Login);
             WaitForPage<MainPage>();
             Unit = ServerDevice(Imei);
             Assert.NotEqual((long)DataHelper.Instance.GetMainDevice().Id, Unit.DeviceId);
 
-            var logs = Core.Logging.Logger.Logs.Count;
-            Phone.Sleep();
-            Phone.Resume();
             WaitUntil(() => Core.Logging.Logger.Logs.ToArray().Skip(logs).Any(l => l?.Contains("connection opened") == true)
                 && Server.Connected.Contains(Unit.Owner), "the socket connected");
         }
@@ -252,6 +250,25 @@ namespace Tests
         }
     }
 
+    public class AccountSwitchTests
+    {
+        [Fact]
+        public void AfterLogOutTheSocketMovesToTheNextAccount()
+        {
+            string first = NewAccount(), second = NewAccount(), imei = NewImei();
+            ServerHolds(first, "Garage", NewImei());
+            ServerHolds(second, "Banya", imei);
+            RegisterDeviceBySms();
+            LogIn(first);
+            WaitForPage<MainPage>();
+            WaitUntil(() => Server.Connected.Any(a => a.UserName == first), "the first account's socket");
+
+            LogIn(second);
+            WaitForPage<MainPage>();
+            WaitUntil(() => Server.Connected.Contains(ServerDevice(imei).Owner) && !Server.Connected.Any(a => a.UserName == first), "the second account's socket alone");
+        }
+    }
+
     public class SyncErrorTests
     {
         [Theory]
@@ -280,6 +297,24 @@ namespace Tests
 
     public class SmsOnlyTests : IClassFixture<SmsDriver.Registered>
     {
+        [Fact]
+        public void UseOnlySmsWithNoSimInThePhoneShowsNoSim()
+        {
+            var sims = Phone.Sims.ToList();
+            Phone.Sims.Clear();
+            try
+            {
+                var mark = Mark();
+                SignInPage().UseOnlySMSCommand.Execute(null);
+                Assert.Contains("AlertError | NoSim", WaitForLine(mark, "Alert: "));
+                Assert.IsType<AuthorisePage>(Phone.Shown);
+            }
+            finally
+            {
+                Phone.Sims.AddRange(sims);
+            }
+        }
+
         [Fact]
         public void UseOnlySmsOpensTheMainPageThePinPageOrDeviceRegistration()
         {
