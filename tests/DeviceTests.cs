@@ -48,14 +48,19 @@ namespace Tests
             return login;
         }
 
-        /// <summary>Fills the device's fields on the registration page or the add/edit page.</summary>
+        /// <summary>
+        /// Fills the device's fields on the registration page or the add/edit page; a null IMEI or
+        /// password leaves that field untouched.
+        /// </summary>
         public static void Fill(dynamic vm, string name, string imei, string password = "1234", string sim = "+79005554433", string balanceCode = "*102#")
         {
             vm.DeviceName = name;
             vm.MainSIM = sim;
             vm.MainBalanceCode = balanceCode;
-            vm.IMEICode = imei;
-            vm.DevicePassword = password;
+            if (imei != null)
+                vm.IMEICode = imei;
+            if (password != null)
+                vm.DevicePassword = password;
         }
 
         /// <summary>Opens the side menu's device list.</summary>
@@ -71,7 +76,7 @@ namespace Tests
         public static NotifiedDevice Listed(string name) => DeviceList().DevicesList.Single(d => d.Name == name);
 
         /// <summary>Adds a device through the device list; returns the alerts it gave.</summary>
-        public static string[] Add(string name, string imei = "", string password = "")
+        public static string[] Add(string name, string imei = null, string password = null)
         {
             DeviceList().AddDeviceCommand.Execute(null);
             WaitForPage<AddOrEditDevicePage>();

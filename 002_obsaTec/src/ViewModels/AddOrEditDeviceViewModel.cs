@@ -183,6 +183,8 @@ namespace obsaTec.ViewModels
             {
                 DeviceType = 1,
                 Name = TranslateCommon.GetString("NewDeviceName"),
+                Number = "",
+                Password = "",
                 IsMain = false,
                 IsSms = true,
                 IsArmed = false,
