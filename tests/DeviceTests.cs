@@ -93,6 +93,17 @@ namespace Tests
             return Phone.Shown is SelectDevicePage ? new string[0] : LogSince(mark).SkipWhile(l => !l.StartsWith("Alert: ")).ToArray();
         }
 
+        /// <summary>The user taps the device's Edit in the list, changes fields and saves; returns the alerts.</summary>
+        public static string[] Edit(NotifiedDevice device, Action<AddOrEditDeviceViewModel> change)
+        {
+            DeviceList().EditCommand.Execute(device);
+            var vm = (AddOrEditDeviceViewModel)WaitForPage<AddOrEditDevicePage>().BindingContext;
+            change(vm);
+            return Save(() => vm.EditDeviceCommand.Execute(null));
+        }
+
+        public static NotifiedDevice Main() => DeviceList().DevicesList.Single(d => d.IsSelected);
+
         /// <summary>Taps the device in the list.</summary>
         public static void Tap(string name)
         {
@@ -226,10 +237,20 @@ namespace Tests
         }
 
         [Fact]
+        public void EditingTheMainDevicesSimAndBalanceCodeSendsTheNextSmsThere()
+        {
+            Assert.Empty(Edit(Main(), vm => { vm.MainSIM = "+79001114455"; vm.MainBalanceCode = "*105#"; }));
+            var mark = Mark();
+            ((MainPageViewModel)SmsDriver.Open<MainPage>("mainPage").BindingContext).GetBalanceCommand.Execute(null);
+            Assert.Equal("SMS to +79001114455 via SIM 1: B*105#", WaitForLine(mark, "SMS to "));
+            SmsDriver.Reply("Баланс 1 р.");
+        }
+
+        [Fact]
         public void DeletingRefusesTheMainDeviceAndMarksAnotherDeleted()
         {
             Assert.Empty(Add("Shed"));
-            var main = DeviceList().DevicesList.Single(d => d.IsSelected);
+            var main = Main();
             var mark = Mark();
             DeviceList().Delete(main);
             WaitForLine(mark, "AlertError | DeleteMain");
@@ -243,8 +264,8 @@ namespace Tests
     }
 
     /// <summary>
-    /// The device list online: a device registered by SMS ("Dacha", no IMEI), then the user logs
-    /// in and registers "Home" on the server.
+    /// The device list online: a device registered by SMS ("Dacha") and one added ("Shed"), both
+    /// with no IMEI, then the user logs in and registers "Home" on the server.
     /// </summary>
     public class DeviceOnlineTests : IClassFixture<DeviceOnlineTests.Online>
     {
@@ -256,6 +277,7 @@ namespace Tests
             public Online()
             {
                 RegisterDeviceBySms();
+                Assert.Empty(Add("Shed"));
                 User = LogInToNewAccount();
                 Fill(Vm<DeviceRegisterViewModel>(), "Home", HomeImei);
                 Vm<DeviceRegisterViewModel>().ProceedCommand.Execute(null);
@@ -296,6 +318,14 @@ namespace Tests
             var dacha = Stored("Dacha");
             Assert.Equal((imei, (long)ServerDevice(imei).DeviceId, true), (dacha.Number, (long)dacha.DeviceId, dacha.IsMain));
             Assert.False(App.Instance.UseOnlySMS);
+            // That edit made Dacha the app's one main device, as a pick does; a later edit doesn't.
+            Assert.Equal((dacha.Id, dacha.DeviceId, dacha.MainSim), (App._deviceId, App._deviceServerId, App.DevicePhoneNumber));
+            Assert.Empty(Edit(Listed("Shed"), vm => { vm.IMEICode = NewImei(); vm.DevicePassword = "1234"; }));
+            Assert.Equal("Dacha", DataHelper.Instance.GetDevices().Single(d => d.IsMain).Name);
+
+            Tap("Home");
+            Assert.Equal((true, false), Boxes("Home"));
+            Assert.Equal((false, true), Boxes("Dacha"));
         }
 
         [Fact]
@@ -324,11 +354,8 @@ namespace Tests
         {
             var oldImei = NewImei();
             Assert.Empty(Add("Workshop", oldImei, "1234"));
-            DeviceList().EditCommand.Execute(Listed("Workshop"));
-            WaitForPage<AddOrEditDevicePage>();
             var imei = NewImei();
-            Fill(Vm<AddOrEditDeviceViewModel>(), "Workshop 2", imei, "5678", "+79007778899", "*105#");
-            Assert.Empty(Save(() => Vm<AddOrEditDeviceViewModel>().EditDeviceCommand.Execute(null)));
+            Assert.Empty(Edit(Listed("Workshop"), vm => Fill(vm, "Workshop 2", imei, "5678", "+79007778899", "*105#")));
             Assert.Null(ServerDevice(oldImei));
             var onServer = ServerDevice(imei);
             Assert.Equal(("Workshop 2", "+79007778899", "*105#", "5678"), (onServer.Name, onServer.MainSim, onServer.MainBalanceCode, onServer.Password));
@@ -339,11 +366,21 @@ namespace Tests
         }
 
         [Fact]
+        public void EditingTheMainDeviceKeepsItMain()
+        {
+            var main = Main();
+            Assert.Empty(Edit(main, vm => vm.MainBalanceCode = "*106#"));
+            Assert.Equal("*106#", ServerDevice(main.Number).MainBalanceCode);
+            Assert.True(Stored(main.Name).IsMain);
+            Assert.Equal(main.Name, Main().Name);
+        }
+
+        [Fact]
         public void DeletingRefusesTheMainDeviceAndDeletesAnotherOnTheServer()
         {
             var imei = NewImei();
             Assert.Empty(Add("Spare", imei, "1234"));
-            var main = DeviceList().DevicesList.Single(d => d.IsSelected);
+            var main = Main();
             var mark = Mark();
             DeviceList().Delete(main);
             WaitForLine(mark, "AlertError | DeleteMain");

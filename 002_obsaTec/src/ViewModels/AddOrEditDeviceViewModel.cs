@@ -394,6 +394,18 @@ namespace obsaTec.ViewModels
                         GetEventsList(device);
 
                         DataHelper.Instance.SaveNewEvents(device.Id, editEvents);
+
+                        // Made main from the list's "Edit device" prompt: the app takes it up as
+                        // a pick from the list does.
+                        if (WillBeMain)
+                        {
+                            App.GetMainDeviceData();
+                            App.Instance.SocketHelper.Send(new Models.SocketModels.AuthorizationModel
+                            {
+                                UserName = device.Number,
+                                Password = device.Password
+                            }, Models.Enums.SocketMessageType.Authorization);
+                        }
                     }
                     else
                     {
@@ -481,9 +493,6 @@ namespace obsaTec.ViewModels
                     await DisplayAlert(TranslateCommon.GetString("AlertError"), string.Join(Environment.NewLine, _msgs));
                     return;
                 }
-
-                // The main flag is taken from the value passed to InitEdit.
-                device.IsMain = WillBeMain;
 
                 var dev = new Device {
                     DeviceId = device.DeviceId,
@@ -657,6 +666,7 @@ namespace obsaTec.ViewModels
                 if (String.IsNullOrEmpty(msg))
                 {
                     DataHelper.Instance.EditDevice(device);
+                    App.GetMainDeviceData();
 
                     GetEventsList(device);
 

@@ -130,6 +130,7 @@ namespace obsaTec.ViewModels
                                 AdditionalBalanceCode = device.AdditionalBalanceCode
                             };
                             Edit( notifiedDevice );
+                            needToBeMain = false;
                         }
                         else
                         {
@@ -160,7 +161,7 @@ namespace obsaTec.ViewModels
                             //Here we have main we are trying to change to
                             selectedDevice = newSelectedDevice;
 
-                            selectedDevice.IsSelected = true;
+                            DevicesList.ForEach( d => d.IsSelected = d.Id == dev.Id );
                             devices.ForEach( d => d.IsMain = d.Id == dev.Id );
                             DataHelper.Instance.EditAllDevices( devices );
                             App.GetMainDeviceData();
