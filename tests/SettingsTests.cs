@@ -234,6 +234,8 @@ namespace Tests
             vm.OnUnwiredInput5 = true;
             vm.SetUnwired24Command.Execute(null);
             WaitUntil(() => session.Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 5).IsControl24On), "wireless input 5 under control");
+            // The last input's reply is in, so none reaches the next page's handler.
+            WaitForLine(mark, "Input UnwiredInput 6: 24");
             // One toast a press.
             Assert.Equal(2, LogSince(mark).Count(l => l.StartsWith("Toast: ")));
             Open<MainPage>("mainPage");
