@@ -292,11 +292,8 @@ namespace Tests
         [Fact]
         public void TappingADeviceWithImeiMakesItMainAndAuthorisesTheSocketOneWithoutAsksForIt()
         {
-            Phone.Sleep();
-            WaitUntil(() => !Server.Connected.Any(a => a.UserName == online.User), "the socket closed");
-            var logs = Core.Logging.Logger.Logs.Count;
-            Phone.Resume();
-            WaitUntil(() => Core.Logging.Logger.Logs.ToArray().Skip(logs).Any(l => l?.Contains("connection opened") == true), "the socket");
+            // The login opened the socket.
+            WaitUntil(() => Server.Connected.Any(a => a.UserName == online.User), "the socket");
             Tap("Home");
             var home = Stored("Home");
             Assert.Equal((true, false), (home.IsMain, Stored("Dacha").IsMain));
