@@ -234,8 +234,10 @@ namespace Tests
             vm.OnUnwiredInput5 = true;
             vm.SetUnwired24Command.Execute(null);
             WaitUntil(() => session.Held(u => u.Inputs.Single(i => !i.InputType && i.Number == 5).IsControl24On), "wireless input 5 under control");
-            // The last input's reply is in, so none reaches the next page's handler.
-            WaitForLine(mark, "Input UnwiredInput 6: 24");
+            // Once it holds the phone sent next, it answered every input, so no reply reaches the next page.
+            vm.PhoneNumber = "+79007654321";
+            vm.ChangePhomeNumberCommand.Execute(null);
+            WaitUntil(() => session.Held(u => u.Phones[4]) == "+79007654321", "the phone sent next");
             // One toast a press.
             Assert.Equal(2, LogSince(mark).Count(l => l.StartsWith("Toast: ")));
             Open<MainPage>("mainPage");

@@ -284,8 +284,6 @@ namespace obsaTec
             // Clearing the master page forces SetMenuPage to build a fresh master-detail shell
             // after the next login instead of reusing the old menu.
             master = null;
-            // The account's socket closes with its loop; the next login opens them again.
-            SocketHelper?.Close();
             SetRootPage(new AuthoriseViewModel());
         }
 

@@ -218,9 +218,14 @@ namespace obsaTec.Services
 				return;
 			}
 
-			// forceSocketUpdate rebuilds the connection even when the current one is open.
+			// forceSocketUpdate rebuilds the connection even when the current one is open, which it closes.
 			if ((socket == null || !socket.IsOpen) || forceSocketUpdate)
 			{
+				if (forceSocketUpdate && socket != null && socket.IsOpen)
+				{
+					CleanupSocket();
+					socket.Close();
+				}
 				EstablishWebSocket();
 			}
 

@@ -217,7 +217,8 @@ namespace obsaTec.ViewModels
 
                 if (response.Success)
                 {
-                    App.Instance.SocketHelper.Open();
+                    // The socket is rebuilt with the new token; an open one of the last account closes.
+                    await App.Instance.SocketHelper.RefreshChatsAndBulletinBoards(forceSocketUpdate: true);
                     var savedAccount = DataHelper.Instance.GetAccountInformation();
                     // A saved account with an empty user name was created by SMS-only mode, so it
                     // is simply replaced. If a different user signs in, the whole local database
