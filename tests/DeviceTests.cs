@@ -264,8 +264,8 @@ namespace Tests
     }
 
     /// <summary>
-    /// The device list online: a device registered by SMS ("Dacha") and one added ("Shed"), both
-    /// with no IMEI, then the user logs in and registers "Home" on the server.
+    /// The device list online: a device registered by SMS ("Dacha") and two added ("Shed", "Cellar"),
+    /// all with no IMEI, then the user logs in and registers "Home" on the server.
     /// </summary>
     public class DeviceOnlineTests : IClassFixture<DeviceOnlineTests.Online>
     {
@@ -278,6 +278,7 @@ namespace Tests
             {
                 RegisterDeviceBySms();
                 Assert.Empty(Add("Shed"));
+                Assert.Empty(Add("Cellar"));
                 User = LogInToNewAccount();
                 Fill(Vm<DeviceRegisterViewModel>(), "Home", HomeImei);
                 Vm<DeviceRegisterViewModel>().ProceedCommand.Execute(null);
@@ -327,6 +328,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AnsweringUseOnlySmsForADeviceWithoutImeiTicksItAlone()
+        {
+            var cellar = Listed("Cellar");
+            Phone.Answers.Enqueue("Use only SMS");
+            Tap(cellar.Name);
+            try
+            {
+                Assert.True(App.Instance.UseOnlySMS);
+                Assert.Equal(new[] { "Cellar" }, DeviceList().DevicesList.Where(d => d.IsSelected).Select(d => d.Name));
+            }
+            finally
+            {
+                App.Instance.UseOnlySMS = false;
+                Tap("Home");
+            }
+        }
+
+        [Fact]
         public void AddingChecksTheDeviceThenRegistersItOnTheServerAndSavesIt()
         {
             var imei = NewImei();
@@ -367,10 +386,14 @@ namespace Tests
         public void EditingTheMainDeviceKeepsItMain()
         {
             var main = Main();
+            // Picked, so it is the one stored main device (registering it left Dacha's flag).
+            Tap(main.Name);
             Assert.Empty(Edit(main, vm => vm.MainBalanceCode = "*106#"));
             Assert.Equal("*106#", ServerDevice(main.Number).MainBalanceCode);
             Assert.True(Stored(main.Name).IsMain);
             Assert.Equal(main.Name, Main().Name);
+            // What the main page's balance request sends as its Command.
+            Assert.Equal("*106#", App.PhoneBalanceCodeNumber);
         }
 
         [Fact]

@@ -631,6 +631,7 @@ namespace obsaTec.ViewModels
                     #endregion
 
                     DataHelper.Instance.EditDevice(device);
+                    App.GetMainDeviceData();
 
                     GetEventsList(device);
 

@@ -137,7 +137,7 @@ namespace obsaTec.ViewModels
                             // Choosing SMS-only turns off online mode for the whole app, not just
                             // for this device.
                             App.Instance.UseOnlySMS = true;
-                            selectedDevice.IsSelected = true;
+                            DevicesList.ForEach( d => d.IsSelected = d.Id == dev.Id );
                             device.IsMain = true;
                             App._deviceId = device.Id;
                             App.DevicePhoneNumber = device.MainSim;
