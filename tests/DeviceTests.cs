@@ -330,9 +330,10 @@ namespace Tests
         [Fact]
         public void AnsweringUseOnlySmsForADeviceWithoutImeiTicksItAlone()
         {
-            var cellar = Listed("Cellar");
+            // Opened before the answer is queued: the list's own "no number" alert would take it.
+            DeviceList();
             Phone.Answers.Enqueue("Use only SMS");
-            Tap(cellar.Name);
+            Tap("Cellar");
             try
             {
                 Assert.True(App.Instance.UseOnlySMS);
