@@ -279,7 +279,7 @@ namespace Tests
         [Fact]
         public void GeneralSettingsSavedBeforeTheServersArriveAreKept()
         {
-            var mark = Mark();
+            var events = DataHelper.Instance.GetAllEvents().Count;
             // The server is slow: its settings come after the user saved.
             lock (Server.Gate)
             {
@@ -289,7 +289,8 @@ namespace Tests
                 Phone.Answers.Enqueue("Save");
                 Back<SettingsPage>();
             }
-            WaitForLine(mark, "GeneralSettingsChanged");
+            // The confirmation's journal entry is written after the settings (its toast comes before).
+            WaitUntil(() => DataHelper.Instance.GetAllEvents().Count > events, "the saved settings journaled");
             Assert.Equal((50, 50L), (session.Held(u => (int)u.Settings["ArmDelay"]), StoredSettings().ArmDelay));
         }
 
