@@ -243,7 +243,7 @@ namespace Core.Droid
         {
             if (view.DisableSpellcheck && view.IsPassword == false)
             {
-                Control.InputType = InputTypes.TextFlagNoSuggestions;
+                Control.InputType = InputTypes.ClassText | InputTypes.TextFlagNoSuggestions;
             }
 
             if (view.Keyboard == Keyboard.Telephone && view.IsPassword == false)
