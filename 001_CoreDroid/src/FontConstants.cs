@@ -90,12 +90,12 @@ namespace Core.Droid
 
             var item = AddItem(new FontTypefaceCacheItem(fontFamily), attribute);
 
-            // When the returned item has no typeface for this attribute, the asset path is the
-            // family name itself, without the fonts/ prefix or extension.
+            // When the returned item has no typeface for this attribute, it is loaded from the
+            // same "fonts/{family}.ttf" asset.
             if (item != null && item.GetTypeface(attribute) == null)
             {
                 item.SetAttributeTypeface(attribute
-                                          , Typeface.CreateFromAsset(Xamarin.Forms.Forms.Context.Assets, fontFamily));
+                                          , Typeface.CreateFromAsset(Xamarin.Forms.Forms.Context.Assets, "fonts/" + fontFamily + ".ttf"));
             }
             return item;
         }
