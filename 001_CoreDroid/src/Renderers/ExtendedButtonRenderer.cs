@@ -22,6 +22,7 @@ namespace Core.Droid.Renderers
     public class ExtendedButtonRenderer : Xamarin.Forms.Platform.Android.ButtonRenderer
     {
         private bool isTouchedDown;
+        private Drawable releasedBackground;
 
         private const long ClickTimeThreshold = 400;
         private const uint AnimationDuration = 100;
@@ -184,7 +185,12 @@ namespace Core.Droid.Renderers
             if (view != null && view.PressedColor != Color.Default)
             {
                 var color = pressed ? view.PressedColor : view.BackgroundColor;
-                Control.SetBackgroundColor(color.ToAndroid());
+                if (pressed)
+                    releasedBackground = Control.Background;
+                if (!pressed && view.IsGradientBackground && releasedBackground != null)
+                    Control.Background = releasedBackground;
+                else
+                    Control.SetBackgroundColor(color.ToAndroid());
                 SetTextColor(view);
             }
             else
