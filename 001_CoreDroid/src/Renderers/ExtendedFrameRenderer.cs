@@ -69,14 +69,13 @@ namespace Core.Droid.Renderers
         void ExtendedFrameRenderer_Touch(object sender, TouchEventArgs e)
         {
             _detector.OnTouchEvent(e.Event);
-            // Down shows the pressed drawable and Cancel or Move restores the normal one; Up does
-            // not change the background here.
+            // Down shows the pressed drawable and Up, Cancel or Move restores the normal one.
             if (e.Event.Action == MotionEventActions.Down)
             {
                 SetBackgroundResource(Resource.Drawable.ExtendedFrameTouched);
             }
 
-            if (e.Event.Action == MotionEventActions.Cancel || e.Event.Action == MotionEventActions.Move)
+            if (e.Event.Action == MotionEventActions.Up || e.Event.Action == MotionEventActions.Cancel || e.Event.Action == MotionEventActions.Move)
             {
                 SetBackgroundResource(Resource.Drawable.FrameRendererShadows);
             }
