@@ -77,7 +77,7 @@ namespace Core.Droid.Renderers
             {
                 var element = Element as ExtendedView;
 
-                (mainView.Background as GradientDrawable).SetColor(element.FillColor.ToAndroid());
+                (mainView.Background as GradientDrawable)?.SetColor(element.FillColor.ToAndroid());
             }
         }
 
