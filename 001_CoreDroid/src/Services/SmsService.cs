@@ -137,7 +137,7 @@ namespace Core.Droid.Services
                 if (Build.VERSION.SdkInt >= BuildVersionCodes.LollipopMr1)
                 {
                     var subscriptionManager = SubscriptionManager.From(context);
-                    var subsInfoList = subscriptionManager.ActiveSubscriptionInfoList;
+                    var subsInfoList = subscriptionManager.ActiveSubscriptionInfoList ?? new List<SubscriptionInfo>();
 
                     // A SimNumber of zero or less means no SIM has been chosen yet.
                     if (obsaTec.App.SimNumber <= 0)
@@ -204,8 +204,11 @@ namespace Core.Droid.Services
 
                         // With a single SIM it is stored automatically, and the app is notified of
                         // the change.
-                        obsaTec.App.SimNumber = subsInfoList[0].SubscriptionId;
-                        obsaTec.App.Instance.ChangeSIM(subsInfoList[0].SubscriptionId);
+                        if (subsInfoList.Count > 0)
+                        {
+                            obsaTec.App.SimNumber = subsInfoList[0].SubscriptionId;
+                            obsaTec.App.Instance.ChangeSIM(subsInfoList[0].SubscriptionId);
+                        }
                     }
 
                     // A specific subscription is used only when several SIMs are active. With one
