@@ -110,6 +110,7 @@ namespace obsaTec.Database
             // after mapping.
             cf.CreateMap<TemperatureSensorSchedules, TemperatureSensorScheduleResult>()
                 .ForMember(tss => tss.IsPeriodActive, tssr => tssr.Ignore());
+            cf.CreateMap<TemperatureSensorScheduleResult, TemperatureSensorSchedules>();
         }
 
         internal TemperatureSensorScheduleResult GetTemperatureSensorSchedule(int tempSensorId)
@@ -146,6 +147,8 @@ namespace obsaTec.Database
             {
                 dbEntry = Mapper.Map<TemperatureSensorSchedules>(temperatureSensorSchedule);
                 dbEntry.SensorId = tempSensorId;
+                DataManager<TemperatureSensorSchedules>.Instance.InsertEntry(dbEntry);
+                return;
             }
             else
             {
@@ -185,6 +188,8 @@ namespace obsaTec.Database
             {
                 dbSensor = Mapper.Map<TemperatureSensors>(tempSensorSettings);
                 dbSensor.DeviceId = deviceId;
+                DataManager<TemperatureSensors>.Instance.InsertEntry(dbSensor);
+                return;
             }
             else
                 Mapper.Map(tempSensorSettings, dbSensor);
@@ -280,6 +285,8 @@ namespace obsaTec.Database
             {
                 dbOutput = Mapper.Map<Outputs>(sensorSettings);
                 dbOutput.DeviceId = deviceId;
+                DataManager<Outputs>.Instance.InsertEntry(dbOutput);
+                return;
             }
             else
                 Mapper.Map(sensorSettings, dbOutput);
@@ -347,7 +354,7 @@ namespace obsaTec.Database
             SaveInputStates(deviceId, deviceState.InputsStates);
             SaveSensorStates(deviceId, deviceState.SensorStates);
 
-            var dbDevice = DataManager<Devices>.Instance.FindEntry(o => o.Id == App._deviceId);
+            var dbDevice = DataManager<Devices>.Instance.FindEntry(o => o.Id == deviceId);
             
             if (dbDevice == null)
             {
@@ -357,8 +364,9 @@ namespace obsaTec.Database
             }
             else
             {
+                Mapper.Map(deviceState, dbDevice);
                 dbDevice.UpdatedOn = DateTime.Now;
-                DataManager<Devices>.Instance.UpdateEntry(Mapper.Map<DeviceStateRes, Devices>(deviceState));
+                DataManager<Devices>.Instance.UpdateEntry(dbDevice);
             }
         }
         public void SaveDeviceState(DeviceState deviceState, long deviceId = 0)
@@ -370,7 +378,7 @@ namespace obsaTec.Database
             SaveInputStates(deviceId, deviceState.InputsStates);
             SaveSensorStates(deviceId, deviceState.SensorStates);
 
-            var dbDevice = DataManager<Devices>.Instance.FindEntry(o => o.Id == App._deviceId);
+            var dbDevice = DataManager<Devices>.Instance.FindEntry(o => o.Id == deviceId);
             if (dbDevice == null)
             {
                 dbDevice = Mapper.Map<DeviceState, Devices>(deviceState);
