@@ -11,13 +11,28 @@ namespace obsaTec.Database.Models
 	{
 		public const string TableName = "LogEvents";
 
+		private static readonly object CreatedOnLock = new object();
+		private static DateTime lastCreatedOn = DateTime.MinValue;
+
 		/// <summary>
-		/// CreatedOn is unique, so two events created at the same DateTime.Now value conflict on
-		/// insert.
+		/// CreatedOn is unique, so each new event takes a value later than the one created
+		/// before it.
 		/// </summary>
 		public LogEvents()
 		{
-			CreatedOn = DateTime.Now;
+			CreatedOn = NextCreatedOn();
+		}
+
+		private static DateTime NextCreatedOn()
+		{
+			lock (CreatedOnLock)
+			{
+				var now = DateTime.Now;
+				if (now <= lastCreatedOn)
+					now = lastCreatedOn.AddTicks(1);
+				lastCreatedOn = now;
+				return now;
+			}
 		}
 
 		[Column("CreatedOn"), NotNull, Unique]
