@@ -3,7 +3,7 @@ namespace obsaTec.Enums
     public enum SensorMode
     {
         ManageMinCycle = 1,
-        ManageHourCycle = 1,
-        ManageDayCycle = 1,
+        ManageHourCycle = 2,
+        ManageDayCycle = 3,
     }
 }
