@@ -993,8 +993,8 @@ namespace obsaTec.Styles
                 { ExtendedLabel.FontFamilyProperty, BoldFont },
             });
 
-            // This targets ExtendedEntry while its keys are declared on Label.
-            BoldLabelStyle = CreateStyle<ExtendedEntry>(new Dictionary<BindableProperty, object>() {
+            // This targets Label, where its keys are declared.
+            BoldLabelStyle = CreateStyle<Label>(new Dictionary<BindableProperty, object>() {
                 { Label.TextColorProperty, Colors.TileLabelTextColor },
                 { Label.FontSizeProperty, 18 },
                 { Label.FontFamilyProperty, BoldFont },
