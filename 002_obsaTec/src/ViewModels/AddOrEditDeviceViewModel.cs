@@ -316,6 +316,8 @@ namespace obsaTec.ViewModels
                     // that case the local record already exists and is updated, not inserted.
                     if (IsFromEdit)
                     {
+                        devices = DataHelper.Instance.GetDevices();
+
                         #region ErrorDictionary Resolving
 
                         // Clears the stored validation error for the old IMEI once the new data no
@@ -353,8 +355,7 @@ namespace obsaTec.ViewModels
 
                                 case (int) ErrorCode.ImeiRepeat:
 
-                                    // devices is loaded only on the SMS-only path, so on this path
-                                    // it can still be null here.
+                                    // devices is loaded just before this region.
                                     if (devices.Any(d => d.Number == device.Number))
                                     {
                                         break;
@@ -565,6 +566,8 @@ namespace obsaTec.ViewModels
                         await DisplayAlert(TranslateCommon.GetString("AlertError"), responceResult.Data);
                         return;
                     }
+
+                    devices = DataHelper.Instance.GetDevices();
 
                     #region ErrorDictionary Resolving
 
