@@ -99,6 +99,7 @@ namespace obsaTec.ViewModels
                 return base.HandleBackPressed(page);
             }
 
+            backPressedTimes = 0;
             return true;
         }
     }
