@@ -126,6 +126,10 @@ namespace obsaTec.ViewModels
                 }
 
             }
+            else
+            {
+                backPressedTimes = 0;
+            }
 
 
             return true;
