@@ -307,11 +307,11 @@ namespace obsaTec.ViewModels
             deviceState.IsArmed = deviceStateRes.IsArmed;
             deviceState.NetworkSignalLevel = deviceStateRes.NetworkSignalLevel;
 
-            // Raises "State", which matches none of this view model's property names; the saved
-            // state below is written with id 0.
+            // Raises "State", on which the page rebuilds its grid; the state is saved under this
+            // page's device.
             raisePropertyChanged("State");
 
-            DataHelper.Instance.SaveDeviceState(deviceState, 0);
+            DataHelper.Instance.SaveDeviceState(deviceState, _deviceId);
         }
 
 
