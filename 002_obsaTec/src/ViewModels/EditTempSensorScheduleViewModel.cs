@@ -121,7 +121,7 @@ namespace obsaTec.ViewModels
                 {
                     value = "0";
                 }
-                if (value.ToCharArray().Any(arg => char.IsDigit(arg) == false))
+                if (value.ToCharArray().Any(arg => char.IsDigit(arg) == false) || !int.TryParse(value, out _))
                 {
                     ScheduleResult.Period = 0;
                     ErrorDetected(TranslateCommon.GetString("OnEvery"));
@@ -143,7 +143,7 @@ namespace obsaTec.ViewModels
                 {
                     value = "0";
                 }
-                if (value.ToCharArray().Any(arg => char.IsDigit(arg) == false))
+                if (value.ToCharArray().Any(arg => char.IsDigit(arg) == false) || !int.TryParse(value, out _))
                 {
                     ScheduleResult.Interval = 0;
                     ErrorDetected(TranslateCommon.GetString("OnFor"));
