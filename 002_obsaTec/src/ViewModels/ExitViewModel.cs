@@ -287,6 +287,8 @@ namespace obsaTec.ViewModels
 						  : ExitNumber) +
 						  (state.IsOn == SensorIsOn.On
 						  ? ": " + TranslateCommon.GetString("IsOn")
+						  : state.IsOn == SensorIsOn.Alarm
+						  ? ": " + TranslateCommon.GetString("Alarm")
 						  : ": " + TranslateCommon.GetString("IsOff"));                    
 			return message;
 		}
