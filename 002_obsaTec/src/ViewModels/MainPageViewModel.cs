@@ -380,8 +380,8 @@ namespace obsaTec.ViewModels
                     Device.StartTimer(new System.TimeSpan(0, 0, 3), () =>
                         {
                             // The timer runs once because it returns false, and it resets the
-                            // counter unless a second press arrived.
-                            if (backPressedTimes != 2)
+                            // counter unless a second press arrived with the menu closed.
+                            if (backPressedTimes != 2 || App.Instance.IsMenuShown)
                                 backPressedTimes = 0;
                             return false;
                         });
@@ -412,8 +412,8 @@ namespace obsaTec.ViewModels
 
         public async void SetGuard(string status)
         {
-            // The button is turned back on only by the SMS handlers on Android. The socket path,
-            // the SIM and send failures, and the non-Android SMS path leave it off.
+            // The button is turned back on by the SMS handlers on Android, by an arm result over
+            // the socket and after a SIM or send failure. The non-Android SMS path leaves it off.
             IsSetGuardEnabled = false;
             if (!App.Instance.UseOnlySMS)
             {
@@ -425,6 +425,7 @@ namespace obsaTec.ViewModels
             {
                 if (!SmsHelper.CheckSim())
                 {
+                    IsSetGuardEnabled = true;
                     await DisplayAlert("", "Отсутствует SIM-карта. Отправка смс невозможна", TranslateCommon.GetString("AlertOK"));
                     return;
                 }
@@ -432,6 +433,7 @@ namespace obsaTec.ViewModels
                 {
                     if (!SmsHelper.SendSms(SMSTextService.Instance.Outcoming.TurnGuardOn()))
                     {
+                        IsSetGuardEnabled = true;
                         await DisplayAlert("", TranslateCommon.GetString("NoSMS"), TranslateCommon.GetString("AlertOK"));
                         return;
                     }
@@ -448,6 +450,7 @@ namespace obsaTec.ViewModels
                 {
                     if (!SmsHelper.SendSms(SMSTextService.Instance.Outcoming.TurnGuardOff()))
                     {
+                        IsSetGuardEnabled = true;
                         await DisplayAlert("", TranslateCommon.GetString("NoSMS"), TranslateCommon.GetString("AlertOK"));
                         return;
                     }
@@ -474,6 +477,7 @@ namespace obsaTec.ViewModels
                 SocketHelper.MessagesReceived -= SocketHelper_MessageArmReceived;
                 state.IsArmed = (message as ArmResult).IsArmed;
                 UpdateArmState();
+                IsSetGuardEnabled = true;
                 return;
             }
 
