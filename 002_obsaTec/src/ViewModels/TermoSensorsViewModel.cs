@@ -87,9 +87,16 @@ namespace obsaTec.ViewModels
 
                 foreach (SensorState state in temperatureStates)
                 {
-                    // Received readings are appended, not merged, so sensors already loaded from
-                    // the database appear again with the same numbers.
-                    Sensors.Add(new TempSensorSettings { IsOn = state.IsOn, ActualDegree = state.ActualDegree, Number = state.Number });
+                    // Received readings update the sensor with the same number; unknown numbers
+                    // are appended.
+                    var existing = Sensors.Find(obj => obj.Number == state.Number);
+                    if (existing != null)
+                    {
+                        existing.IsOn = state.IsOn;
+                        existing.ActualDegree = state.ActualDegree;
+                    }
+                    else
+                        Sensors.Add(new TempSensorSettings { IsOn = state.IsOn, ActualDegree = state.ActualDegree, Number = state.Number });
                 };
 
                 raisePropertyChanged("Sensors");
