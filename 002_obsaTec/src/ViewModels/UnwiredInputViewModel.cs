@@ -212,6 +212,7 @@ namespace obsaTec.ViewModels
                 // watch for the reply.
                 if (App.PlatformIsAndroid)
                 {
+                    SmsHelper.ReceiveSms -= ReceiveSms;
                     SmsHelper.ReceiveSms += ReceiveSms;
                 }
                 else
@@ -228,8 +229,9 @@ namespace obsaTec.ViewModels
                     IsOn = query == "0" ? 0 : 1,
                     InputType = State.InputType
                 }, SocketMessageType.InputOn);
-                // Added on every request and removed only on a reply, so repeated taps before a
-                // reply stack up handlers.
+                // Attached once while a reply is pending and removed on a reply, so repeated taps
+                // before a reply do not stack up handlers.
+                SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;
                 SocketHelper.MessagesReceived += SocketHelper_MessagesReceived;
             }
         }
