@@ -157,6 +157,7 @@ namespace obsaTec.ViewModels
                 // the user to check the reply.
                 if (App.PlatformIsAndroid)
                 {
+                    SmsHelper.ReceiveSms -= ReceiveSms;
                     SmsHelper.ReceiveSms += ReceiveSms;
                 }
                 else
@@ -174,7 +175,8 @@ namespace obsaTec.ViewModels
                     InputType = State.InputType
                 };
                 App.Instance.SocketHelper.Send(obj, SocketMessageType.InputOn);
-                // Subscribes on every press; each reply removes one handler.
+                // Subscribes once per pending request; the reply removes the handler.
+                Services.SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;
                 Services.SocketHelper.MessagesReceived += SocketHelper_MessagesReceived;
             }
         }
