@@ -63,13 +63,13 @@ namespace obsaTec.Views.Components
                 (bindable as TileView).typeLabel.Text = (string)newValue;
             });
 
-        public readonly BindableProperty TileImageLabelSourceProperty
+        public static readonly BindableProperty TileImageLabelSourceProperty
             = BindableProperty.Create(nameof(TileImageLabelSource), typeof(string), typeof(TileView), null, BindingMode.TwoWay, null, (bindable, oldValue, newValue) =>
             {
                 (bindable as TileView).imageLabel.ImageLabelSource = (string)newValue;
             });
 
-        public readonly BindableProperty TileHasImageOnLeftProperty
+        public static readonly BindableProperty TileHasImageOnLeftProperty
             = BindableProperty.Create(nameof(TileHasImageOnLeft), typeof(bool), typeof(TileView), true, BindingMode.TwoWay, null, (bindable, oldValue, newValue) =>
             {
                 (bindable as TileView).imageLabel.HasImageOnLeft = (bool)newValue;
