@@ -60,6 +60,7 @@ namespace obsaTec.Views
             }
 
             CustomScannerPage customScannerPage = new CustomScannerPage();
+            bool scanHandled = false;
 
             customScannerPage.OnScanResult += (result) =>
             {
@@ -67,6 +68,10 @@ namespace obsaTec.Views
                 // update must run on the main thread.
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                 {
+                    if (scanHandled)
+                        return;
+                    scanHandled = true;
+
                     Navigation.PopAsync();
 
                     (BindingContext as DeviceRegisterViewModel).GetIMEI(result.Text);
