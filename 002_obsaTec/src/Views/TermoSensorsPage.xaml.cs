@@ -19,6 +19,11 @@ namespace obsaTec.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (listOfTiles != null)
+            {
+                foreach (var oldTile in listOfTiles)
+                    oldTile.TapEvent -= (this.BindingContext as TermoSensorsViewModel).TileTap;
+            }
             // Tiles are rebuilt every time the page appears. BindingContext must be a
             // TermoSensorsViewModel.
             listOfTiles = CreateTilesForItems((this.BindingContext as TermoSensorsViewModel).Sensors);
@@ -51,6 +56,7 @@ namespace obsaTec.Views
         {
             // Definitions are cleared first so the grid ends with exactly two equal star-width
             // columns.
+            ThermosensorsGrid.Children.Clear();
             ThermosensorsGrid.ColumnDefinitions.Clear();
             ThermosensorsGrid.RowDefinitions.Clear();
 
