@@ -21,6 +21,8 @@ namespace obsaTec.Views
         {
             MyGrid.ColumnDefinitions.Clear();
             MyGrid.RowDefinitions.Clear();
+            MyGrid.Children.Clear();
+            rowcount = 0;
 
             MyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             MyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
