@@ -21,6 +21,8 @@ namespace obsaTec.Views
 
         public Grid CreateGrid(List<InputState> itemsToPresent)
         {
+            MyGrid.Children.Clear();
+            rowcount = 0;
             MyGrid.ColumnDefinitions.Clear();
             MyGrid.RowDefinitions.Clear();
             MyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
