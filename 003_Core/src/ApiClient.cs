@@ -1,4 +1,5 @@
 using System.Net.Http.Headers;
+using System.IO;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -236,10 +237,9 @@ namespace Core
 
             if (!response.IsSuccessStatusCode)
                 return null;
-            var stream = await ((StreamContent) response.Content).ReadAsStreamAsync();
-            var str = stream;
-            // The factory hands back the same stream instance on every call.
-            return ImageSource.FromStream(() => str);
+            var bytes = await response.Content.ReadAsByteArrayAsync();
+            // The factory hands back a new stream over the same bytes on every call.
+            return ImageSource.FromStream(() => new MemoryStream(bytes));
         }
 
         public async Task<HttpResponseMessage> GetWithRetries(string fullUrl, int retries = RetryMax, bool SkipAuthFailureRetry = false, bool isRetryAfterLogin = false)
