@@ -27,6 +27,9 @@ namespace Core
                 content.AppendLine(formItem.Value);
                 content.AppendLine("------EldaRaMobileA0NWgz2aYOOJhe3W");
             }
+            // The last boundary line becomes the closing delimiter, which ends with "--".
+            content.Length -= System.Environment.NewLine.Length;
+            content.AppendLine("--");
 
             var httpContent = new StreamContent(GenerateStreamFromString(content.ToString()))
             {
