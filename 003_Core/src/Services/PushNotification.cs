@@ -126,8 +126,8 @@ namespace Core.Services
                    
                 case key_addlData:
                     // The raw JSON text is kept under "additionaldata", and each of its scalar
-                    // leaves is also added by its lowercased name. Add throws on a key that is
-                    // already present, for example a leaf named like a top-level key.
+                    // leaves is also added by its lowercased name. A leaf whose name is already
+                    // present is not added again.
                     AdditionalInfo.Add(key, val);
 
                     using (var reader = new StringReader(val))
@@ -152,7 +152,8 @@ namespace Core.Services
                                         if (string.IsNullOrWhiteSpace(propName))
                                             continue;
                                         
-                                        AdditionalInfo.Add(propName, jsonReader.Value.ToString());
+                                        if (!AdditionalInfo.ContainsKey(propName))
+                                            AdditionalInfo.Add(propName, jsonReader.Value.ToString());
                                         break;
                                     default:
                                         // Any other token clears the pending name. Arrays,
@@ -170,7 +171,7 @@ namespace Core.Services
                     
                 default:
                     // Unrecognised keys are stored lowercased with their string values.
-                    AdditionalInfo.Add(key, val);
+                    AdditionalInfo[key] = val;
                     break;
 
             }
