@@ -40,7 +40,7 @@ namespace Core.Views
         public CheckBox()
         {
             Clicked += CheckBoxChanged;
-            SetBinding(IsCheckedProperty, new Binding("IsPresentOnMain", BindingMode.OneWay));
+            SetBinding(IsCheckedProperty, new Binding("IsPresentOnMain", BindingMode.TwoWay));
             BackgroundColor = Color.Transparent;
             // The changed callback fires only when the value changes, so the starting image for
             // the default false is set here.
