@@ -42,7 +42,7 @@ namespace Core.Views
             set { SetValue(DoneButtonTextColorProperty, value); }
         }
 
-        public static readonly BindableProperty DoneButtonBackgroundColorProperty = BindableProperty.Create<ExtendedDatePicker, Color>(p => p.DoneButtonBackgroundColor, Color.Black);
+        public static readonly BindableProperty DoneButtonBackgroundColorProperty = BindableProperty.Create<ExtendedDatePicker, Color>(p => p.DoneButtonBackgroundColor, Color.White);
         public Color DoneButtonBackgroundColor {
             get { return (Color)GetValue(DoneButtonBackgroundColorProperty); }
             set { SetValue(DoneButtonBackgroundColorProperty, value); }
