@@ -44,6 +44,7 @@ namespace Tests
             vm.GetBalanceCommand.Execute(null);
             WaitForLine(Mark(), "Toast: ");
             Assert.Equal(2, DataHelper.Instance.GetAllEvents().Count - events);
+            Assert.True(vm.IsSetGuardEnabled);
         }
 
         [Fact]

@@ -130,6 +130,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ArmingWithNoSimInThePhoneAlertsAndLeavesTheButtonOn()
+        {
+            var vm = (MainPageViewModel)Open<MainPage>("mainPage").BindingContext;
+            var sims = Phone.Sims.ToList();
+            Phone.Sims.Clear();
+            try
+            {
+                var mark = Mark();
+                vm.SetGuardCommand.Execute("On");
+                Assert.Contains("Отсутствует SIM-карта", WaitForLine(mark, "Alert: "));
+                Assert.True(vm.IsSetGuardEnabled);
+            }
+            finally
+            {
+                Phone.Sims.AddRange(sims);
+            }
+        }
+
+        [Fact]
         public void AnArmReplyThatIsNoConfirmationIsJournaledAsAFailure()
         {
             var vm = (MainPageViewModel)Open<MainPage>("mainPage").BindingContext;
