@@ -390,12 +390,12 @@ namespace obsaTec.Database
                 dbDevice.UpdatedOn = DateTime.Now;
                 // IsMain is read before mapping and put back afterwards, so saving a state never
                 // changes which device is main.
-                var ism = dbDevice.IsMain;
+                var isMain = dbDevice.IsMain;
                 dbDevice = Mapper.Map<DeviceState, Devices>(deviceState, dbDevice);
                 // The row key is forced to the target device id after mapping, so the update hits
                 // that row.
                 dbDevice.Id = (int)deviceId;
-                dbDevice.IsMain = ism;
+                dbDevice.IsMain = isMain;
                 DataManager<Devices>.Instance.UpdateEntry(dbDevice);
             }
         }

@@ -88,54 +88,54 @@ namespace obsaTec.ViewModels
         {
             var tile = (TileViewWithButtons)sender;
             // First throws when no sensor's Id matches the tile key.
-            var tmp2 = Sensors.First(obj => obj.Id.ToString() == tile.Key);
+            var sensor = Sensors.First(obj => obj.Id.ToString() == tile.Key);
 
             // The set point changes in steps of 0.5 with no upper or lower limit; for example 30
             // becomes 30.5.
-            tmp2.SetDegree += 0.5;
+            sensor.SetDegree += 0.5;
             // ToString follows the current culture, so 30.5 may be shown as "30,5".
-            tile.KeepTempLabelText = tmp2.SetDegree.ToString();
+            tile.KeepTempLabelText = sensor.SetDegree.ToString();
         }
 
         public void DegreeDecrement(object sender, System.EventArgs e)
         {
             var tile = (TileViewWithButtons)sender;
-            var tmp2 = Sensors.First(obj => obj.Id.ToString() == tile.Key);
+            var sensor = Sensors.First(obj => obj.Id.ToString() == tile.Key);
 
-            tmp2.SetDegree -= 0.5;
-            tile.KeepTempLabelText = tmp2.SetDegree.ToString();
+            sensor.SetDegree -= 0.5;
+            tile.KeepTempLabelText = sensor.SetDegree.ToString();
         }
 
         public void ModeChange(object sender, System.EventArgs e) {
             var tile = (TileViewWithButtons) sender;
-            var tmp2 = Sensors.First(obj => obj.Id.ToString() == tile.Key);
+            var sensor = Sensors.First(obj => obj.Id.ToString() == tile.Key);
 
             // The mode cycles 0→1→2→3→0. SensorType is 1 for modes 1 to 3 and 0 for mode 0, while
             // any other mode value is left unchanged.
-            switch (tmp2.AllVariantMode)
+            switch (sensor.AllVariantMode)
             {
                 case 0 :
-                    tmp2.AllVariantMode = 1;
-                    tmp2.SensorType = 1;
+                    sensor.AllVariantMode = 1;
+                    sensor.SensorType = 1;
                     break;
 
                 case 1 :
-                    tmp2.AllVariantMode = 2;
-                    tmp2.SensorType = 1;
+                    sensor.AllVariantMode = 2;
+                    sensor.SensorType = 1;
                     break;
 
                 case 2 :
-                    tmp2.AllVariantMode = 3;
-                    tmp2.SensorType = 1;
+                    sensor.AllVariantMode = 3;
+                    sensor.SensorType = 1;
                     break;
 
                 case 3 :
-                    tmp2.AllVariantMode = 0;
-                    tmp2.SensorType = 0;
+                    sensor.AllVariantMode = 0;
+                    sensor.SensorType = 0;
                     break;
             }
 
-            tile.BtnModeText = GetSensorMode(tmp2);
+            tile.BtnModeText = GetSensorMode(sensor);
         }
     }
 }

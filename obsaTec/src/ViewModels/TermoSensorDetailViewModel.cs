@@ -154,7 +154,7 @@ namespace obsaTec.ViewModels
                 {
                     // Mode 0 is ManageBorder and 1 is ManageSchedule, so turning this switch off
                     // selects the schedule mode.
-                    tempSensorSettings.Mode = (TempSensorMode)(value == true ? 0 : 1);
+                    tempSensorSettings.Mode = value ? TempSensorMode.ManageBorder : TempSensorMode.ManageSchedule;
                     raisePropertyChanged("IsInBorderState");
                     raisePropertyChanged("IsManageSchedule");
                 }
@@ -170,7 +170,7 @@ namespace obsaTec.ViewModels
             {          
                 // Writes without an equality check; both mode properties are raised because they
                 // are two views of one field.
-                tempSensorSettings.Mode = (TempSensorMode)(value == false ? 0 : 1);
+                tempSensorSettings.Mode = value ? TempSensorMode.ManageSchedule : TempSensorMode.ManageBorder;
                 raisePropertyChanged("IsManageSchedule");
                 raisePropertyChanged("IsInBorderState");
             }

@@ -226,11 +226,11 @@ namespace obsaTec.Views
                         // zero counts as off. Values other than on, off and alarm get no image and
                         // the "CheckState" text.
                         source = item.IsOn == SensorIsOn.On ? "Oval.png" :
-                            (int)item.IsOn == 0 ? "OvalOff.png" :
+                            item.IsOn == SensorIsOn.Off ? "OvalOff.png" :
                             item.IsOn == SensorIsOn.Alarm ? "AlertState" :
                             "";
                         text = Core.TranslateCommon.GetString(item.IsOn == SensorIsOn.On ? "IsOn" :
-                                                              (int)item.IsOn == 0 ? "IsOff" :
+                                                              item.IsOn == SensorIsOn.Off ? "IsOff" :
                                                               item.IsOn == SensorIsOn.Alarm ? "Alarm" :
                                                               "CheckState");
                         if (!String.IsNullOrEmpty(source))
@@ -324,10 +324,10 @@ namespace obsaTec.Views
                             // Zero means off. Any other value shows "CheckState" with no marker
                             // and is drawn as a plain label.
                             text = item.IsOn == SensorIsOn.On ? item.ActualDegree.ToString() + "°" :
-                                                               (int)item.IsOn == 0 ? Core.TranslateCommon.GetString("IsOff") :
+                                                               item.IsOn == SensorIsOn.Off ? Core.TranslateCommon.GetString("IsOff") :
                                                                Core.TranslateCommon.GetString("CheckState");
                             source = item.IsOn == SensorIsOn.On ? "Oval.png" :
-                                (int)item.IsOn == 0 ? "OvalOff.png" :
+                                item.IsOn == SensorIsOn.Off ? "OvalOff.png" :
                                 "";
                         }
 

@@ -64,10 +64,10 @@ namespace obsaTec.Views
             ImageLabelVisibility = App.PlatformIsAndroid ? true : false,
             NameLabelText = itemsToPresent[itemCounter].Name,
             NameLabelVerticalOptions = App.PlatformIsAndroid ? LayoutOptions.EndAndExpand : LayoutOptions.CenterAndExpand,
-            TileImageLabelText = App.PlatformIsAndroid ? (itemsToPresent[itemCounter].IsOn == SensorIsOn.On ? itemsToPresent[itemCounter].ActualDegree.ToString() + "°" : (int)itemsToPresent[itemCounter].IsOn == 0 ? TranslateCommon.GetString("NotAllowed") : TranslateCommon.GetString("CheckState")) : "",
+            TileImageLabelText = App.PlatformIsAndroid ? (itemsToPresent[itemCounter].IsOn == SensorIsOn.On ? itemsToPresent[itemCounter].ActualDegree.ToString() + "°" : itemsToPresent[itemCounter].IsOn == SensorIsOn.Off ? TranslateCommon.GetString("NotAllowed") : TranslateCommon.GetString("CheckState")) : "",
             TypeLabelText = TranslateCommon.GetString("TermoSensor") + " № " + itemsToPresent[itemCounter].Number,
             HorizontalOptions = LayoutOptions.FillAndExpand,
-            TileImageLabelSource = itemsToPresent[itemCounter].IsOn == SensorIsOn.On ? "Oval.png" : (int)itemsToPresent[itemCounter].IsOn == 0 ? "OvalOff.png" : ""
+            TileImageLabelSource = itemsToPresent[itemCounter].IsOn == SensorIsOn.On ? "Oval.png" : itemsToPresent[itemCounter].IsOn == SensorIsOn.Off ? "OvalOff.png" : ""
           };
           item.Margin = new Thickness(0, 0, 0, 0);
           // BindingContext must already be a TemperatureViewModule, or the cast yields null and
