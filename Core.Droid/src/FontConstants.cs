@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using TabFontFamily = System.String;
-
 using Android.Graphics;
 using Android.App;
 using Xamarin.Forms;
@@ -48,7 +46,7 @@ namespace Core.Droid
         /// Null or empty names give null. Otherwise this returns the first item whose name matches
         /// exactly, case-sensitive.
         /// </summary>
-        public FontTypefaceCacheItem this[TabFontFamily fontFamily]
+        public FontTypefaceCacheItem this[string fontFamily]
         {
             get
             {
@@ -83,7 +81,7 @@ namespace Core.Droid
             return existing ?? item;
         }
 
-        public FontTypefaceCacheItem AddItem(TabFontFamily fontFamily, FontAttributes attribute)
+        public FontTypefaceCacheItem AddItem(string fontFamily, FontAttributes attribute)
         {
             if (string.IsNullOrEmpty(fontFamily))
                 return null;
@@ -111,7 +109,7 @@ namespace Core.Droid
         /// Returns null for an empty family, or when the family is not cached and addNewIfNotFound
         /// is false.
         /// </summary>
-        public Typeface GetTypeFaceForFontFamily(TabFontFamily fontFamily, FontAttributes attribute, bool addNewIfNotFound)
+        public Typeface GetTypeFaceForFontFamily(string fontFamily, FontAttributes attribute, bool addNewIfNotFound)
         {
             var item = this[fontFamily];
 

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using CheckBox = Core.Views.CheckBox;
-using ItemSelectedEventArgs = Xamarin.Forms.SelectedItemChangedEventArgs;
 
 namespace obsaTec.Views
 {
