@@ -142,7 +142,6 @@ namespace obsaTec.ViewModels
         /// </summary>
         public string GetSensorName(BaseSensorState sensor)
         {
-            var t = true;
             if (String.IsNullOrEmpty(sensor.Name))
                 if (sensor is OutputState)
                 {
@@ -154,7 +153,7 @@ namespace obsaTec.ViewModels
                 {
                     bool isWired = (sensor as InputState).InputType;
                     if (!isWired) return TranslateCommon.GetString("UnwiredInput") + string.Format(" №{0}", sensor.Number.ToString()); 
-                    if (isWired == t) return TranslateCommon.GetString("WiredInput") + string.Format(" №{0}", sensor.Number.ToString());
+                    if (isWired) return TranslateCommon.GetString("WiredInput") + string.Format(" №{0}", sensor.Number.ToString());
                     return "";
                 }
 
@@ -163,10 +162,9 @@ namespace obsaTec.ViewModels
 
         public string GetInputName(InputState input)
         {
-            var t = true;
             bool isWired = input.InputType;
             if (!isWired) return TranslateCommon.GetString("UnwiredInput") + string.Format(" №{0}", input.Number.ToString());
-            if (isWired == t) return TranslateCommon.GetString("WiredInput") + string.Format(" №{0}", input.Number.ToString());
+            if (isWired) return TranslateCommon.GetString("WiredInput") + string.Format(" №{0}", input.Number.ToString());
             return "";
         }
 
