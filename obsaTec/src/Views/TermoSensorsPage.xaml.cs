@@ -57,6 +57,7 @@ namespace obsaTec.Views
             // Definitions are cleared first so the grid ends with exactly two equal star-width
             // columns.
             ThermosensorsGrid.Children.Clear();
+            rowcount = 0;
             ThermosensorsGrid.ColumnDefinitions.Clear();
             ThermosensorsGrid.RowDefinitions.Clear();
 
