@@ -328,6 +328,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BackingOutOfTheEditThatTheNoImeiPromptOpensKeepsTheMainDevice()
+        {
+            var main = Main().Name;
+            Phone.Answers.Enqueue("Edit device");
+            Tap("Cellar");
+            WaitForPage<AddOrEditDevicePage>();
+            SmsDriver.Back<SelectDevicePage>();
+            Assert.Equal(main, Main().Name);
+            Assert.Equal(new[] { main }, DataHelper.Instance.GetDevices().Where(d => d.IsMain).Select(d => d.Name));
+        }
+
+        [Fact]
         public void AnsweringUseOnlySmsForADeviceWithoutImeiTicksItAlone()
         {
             // Opened before the answer is queued: the list's own "no number" alert would take it.

@@ -388,6 +388,12 @@ namespace obsaTec.ViewModels
 
                         #endregion
 
+                        // Made main from the list's "Edit device" prompt: no other device stays main.
+                        if (WillBeMain)
+                        {
+                            devices.ForEach(d => d.IsMain = false);
+                            DataHelper.Instance.EditAllDevices(devices);
+                        }
                         DataHelper.Instance.EditDevice(device);
 
                         // Must run after EditDevice has updated the record and before the events

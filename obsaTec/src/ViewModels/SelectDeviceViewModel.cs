@@ -131,6 +131,9 @@ namespace obsaTec.ViewModels
                             };
                             Edit( notifiedDevice );
                             needToBeMain = false;
+                            // Nothing is saved here: the edit's save makes this device the one main
+                            // device, and backing out of it leaves the old main.
+                            return;
                         }
                         else
                         {
@@ -180,8 +183,8 @@ namespace obsaTec.ViewModels
                     device.IsMain = false;
                 }
             }
-            // Runs after the loop in every branch, including a cancelled prompt, so the IsMain
-            // changes always persist.
+            // Runs after the loop in every branch but the edit, including a cancelled prompt, so
+            // the IsMain changes persist.
             DataHelper.Instance.EditAllDevices( devices );
         }
 
