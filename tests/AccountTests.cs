@@ -295,6 +295,29 @@ namespace Tests
         }
     }
 
+    public class MainWithoutImeiTests
+    {
+        [Fact]
+        public void OnlineTheDeviceListMovesMainToADeviceWithImeiAndTheAppTakesItUp()
+        {
+            RegisterDeviceBySms();
+            var login = NewAccount();
+            ServerHolds(login, "Garage", NewImei());
+            LogIn(login);
+            WaitForPage<MainPage>();
+            var mark = Mark();
+            DeviceDriver.DeviceList();
+            Assert.Contains("Dacha has no number and cannot be main. Garage is main now.", WaitForLine(mark, "Alert: "));
+            var garage = DeviceDriver.Stored("Garage");
+            Assert.Equal(new[] { "Garage" }, DataHelper.Instance.GetDevices().Where(d => d.IsMain).Select(d => d.Name));
+            Assert.Equal((garage.Id, garage.MainSim), (App._deviceId, App.DevicePhoneNumber));
+            long userId;
+            lock (Server.Gate)
+                userId = Server.Accounts.Single(a => a.UserName == login).UserId;
+            WaitUntil(() => App.Instance.SocketHelper.UserId == userId, "the socket's Authorization answer");
+        }
+    }
+
     public class SmsOnlyTests : IClassFixture<SmsDriver.Registered>
     {
         [Fact]

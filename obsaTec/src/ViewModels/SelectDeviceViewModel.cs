@@ -258,6 +258,14 @@ namespace obsaTec.ViewModels
                 var device = DevicesList[( DevicesList.FindIndex( e => !string.IsNullOrEmpty( e.Number ) ) )];
                 device.IsMain = true;
                 device.IsSelected = true;
+                devices.ForEach( d => d.IsMain = d.Id == device.Id );
+                DataHelper.Instance.EditAllDevices( devices );
+                App.GetMainDeviceData();
+                App.Instance.SocketHelper.Send( new AuthorizationModel
+                {
+                    UserName = device.Number,
+                    Password = devices.First( d => d.Id == device.Id ).Password
+                }, SocketMessageType.Authorization );
                 DisplayAlert( "Attention!", $"{selectedDevice.Name} has no number and cannot be main. {device.Name} is main now.", "OK", false );
             }
             raisePropertyChanged( "DevicesList" );
