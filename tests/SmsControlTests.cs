@@ -102,6 +102,23 @@ namespace Tests
     public class SmsMainPageTests : IClassFixture<Registered>
     {
         [Fact]
+        public void BackWithTheMenuShownLeavesTheNextBackToShowTheToast()
+        {
+            var shell = (MasterDetailPage)Phone.App.MainPage;
+            foreach (var item in new[] { "mainPage", "temperaturePage", "settingsPage", "chooseDevicePage", "historyPage", "statePage" })
+            {
+                TapMenu(item);
+                WaitUntil(() => !shell.IsPresented, item);
+                shell.IsPresented = true;
+                Assert.True(Phone.Back());
+                shell.IsPresented = false;
+                var mark = Mark();
+                Assert.True(Phone.Back(), item);
+                Assert.Contains("Toast: MenuToast BackToast", LogSince(mark));
+            }
+        }
+
+        [Fact]
         public void ArmAndDisarm()
         {
             var page = Open<MainPage>("mainPage");

@@ -115,6 +115,11 @@ namespace obsaTec.ViewModels
                 }
 
             }
+            else
+            {
+                // A press while the menu is shown starts no window, so it is not counted.
+                backPressedTimes = 0;
+            }
 
 
             return true;

@@ -389,6 +389,11 @@ namespace obsaTec.ViewModels
                 else
                     return base.HandleBackPressed(page);
             }
+            else
+            {
+                // A press while the menu is shown starts no window, so it is not counted.
+                backPressedTimes = 0;
+            }
             return true;
         }
 

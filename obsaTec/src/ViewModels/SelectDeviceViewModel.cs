@@ -468,6 +468,11 @@ namespace obsaTec.ViewModels
                     return base.HandleBackPressed( page );
                 }
             }
+            else
+            {
+                // A press while the menu is shown starts no window, so it is not counted.
+                backPressedTimes = 0;
+            }
             return true;
         }
 

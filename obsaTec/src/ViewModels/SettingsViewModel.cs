@@ -811,6 +811,11 @@ namespace obsaTec.ViewModels
                 else
                     return base.HandleBackPressed(page);
             }
+            else
+            {
+                // A press while the menu is shown starts no window, so it is not counted.
+                backPressedTimes = 0;
+            }
             return true;
         }
         public void OnDisappearing()
