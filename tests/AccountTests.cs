@@ -242,11 +242,23 @@ namespace Tests
             Assert.IsNotType<ExtendedMasterDetailPage>(Phone.App.MainPage);
             Assert.Equal("+7", Vm<AuthoriseViewModel>().Login);
 
-            LogIn(phone.Login);
+            // Asked to be remembered, and proceed tapped twice: one login runs.
+            var vm = Vm<AuthoriseViewModel>();
+            vm.IsRemembered = true;
+            vm.Login = phone.Login;
+            vm.Password = "secret1";
+            var mark = Mark();
+            vm.ProceedCommand.Execute(null);
+            vm.ProceedCommand.Execute(null);
             WaitForPage<MainPage>();
+            Assert.Single(LogSince(mark), l => l == "Loading: CheckingAccount");
             var fresh = Assert.IsType<ExtendedMasterDetailPage>(Phone.App.MainPage);
             Assert.NotSame(shell, fresh);
             Assert.NotSame(((MasterDetailPage)shell).Master, fresh.Master);
+
+            TapMenu("exit");
+            WaitForPage<AuthorisePage>();
+            Assert.Equal(phone.Login, Vm<AuthoriseViewModel>().Login);
         }
     }
 

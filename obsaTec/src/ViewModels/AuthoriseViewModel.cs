@@ -191,7 +191,7 @@ namespace obsaTec.ViewModels
         /// <summary>
         /// Logs in, then syncs every local device that has a Number with the server. The server
         /// list is merged into local storage, and exactly one device ends up marked as main. Every
-        /// failure path resets isWorking before it shows its alert.
+        /// failure path resets isWorking before it shows its alert, and the login's end resets it.
         /// </summary>
         public async void Proceed()
         {
@@ -200,6 +200,7 @@ namespace obsaTec.ViewModels
                 return;
             if (isWorking)
                 return;
+            isWorking = true;
             try
             {
                 ApiResponse<AuthorizationResponce> response = null;
@@ -222,7 +223,8 @@ namespace obsaTec.ViewModels
                     var savedAccount = DataHelper.Instance.GetAccountInformation();
                     // A saved account with an empty user name was created by SMS-only mode, so it
                     // is simply replaced. If a different user signs in, the whole local database
-                    // is wiped first so devices from one account never mix with another's.
+                    // is wiped first so devices from one account never mix with another's. The
+                    // same user's account is saved again, with its remember flag.
                     if (savedAccount != null && savedAccount.UserName == "")
                     {
                         DataHelper.Instance.SaveAccountInformation(AccountInf);
@@ -232,10 +234,15 @@ namespace obsaTec.ViewModels
                         DataHelper.Instance.DeleteAllEntriesFromDB();
                         DataHelper.Instance.SaveAccountInformation(AccountInf);
                     }
+                    else
+                    {
+                        DataHelper.Instance.SaveAccountInformation(AccountInf);
+                    }
                     App.IsDevicePasswordShow = AccountInf.IsSecuredByPhonePassword;
                     App.PhonePassword = AccountInf.PhonePassword;
 
                     DevList = DataHelper.Instance.GetDevices();
+                    SyncList.Clear();
                     foreach (Devices currentDevice in DevList)
                     {
                         // Devices without a Number cannot be matched on the server, so they are
@@ -453,6 +460,10 @@ namespace obsaTec.ViewModels
             catch (Core.Exceptions.NoNetworkException e)
             {
                 Logger.LogException(e);
+                isWorking = false;
+            }
+            finally
+            {
                 isWorking = false;
             }
         }
