@@ -183,6 +183,14 @@ namespace Tests
             Event(0, "Input Input 2: 24On");
             vm.LoadEventsCommand.Execute(null);
             Assert.Equal(3, Shown().Length);
+            // The end day picked away and back to today keeps a range of today alone.
+            var end = Descendants(page).OfType<DatePicker>().Last();
+            end.Date = DateTime.Today.AddDays(-1);
+            end.Date = DateTime.Today;
+            var mark = Mark();
+            vm.ShowEventsCommand.Execute(null);
+            Assert.DoesNotContain(LogSince(mark), l => l.StartsWith("Alert: "));
+            Assert.Equal(new[] { "Input Input 2: 24On" }, Shown());
 
             vm.StartDate = DateTime.Now.AddDays(-1);
             vm.ShowEventsCommand.Execute(null);
@@ -191,7 +199,7 @@ namespace Tests
             vm.ShowEventsCommand.Execute(null);
             Assert.Equal(new[] { "Device Dacha: GeneralSettingsChanged" }, Shown());
             // A start after the end is refused.
-            var mark = Mark();
+            mark = Mark();
             vm.StartDate = DateTime.Now.AddDays(1);
             vm.ShowEventsCommand.Execute(null);
             Assert.Contains("AlertError | LargerDate", WaitForLine(mark, "Alert: "));

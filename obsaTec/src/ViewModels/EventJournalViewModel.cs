@@ -156,14 +156,14 @@ namespace obsaTec.ViewModels
 		}
 
 		/// <summary>
-		/// The two date checks reject the same case. Because the first returns, the "LesserDate"
-		/// branch is never reached.
+		/// The two date checks reject the same case, a start day after the end day. Because the
+		/// first returns, the "LesserDate" branch is never reached.
 		/// </summary>
 		private async void ShowEvents()
 		{
 			List<JournalEvent> elements = new List<JournalEvent>();
 
-			if (startDate > endDate)
+			if (startDate.Date > endDate.Date)
 			{
 				await DisplayAlert(TranslateCommon.GetString("AlertError"), TranslateCommon.GetString("LargerDate"), "OK", false);
 				startDate = DateTime.Now;
@@ -171,7 +171,7 @@ namespace obsaTec.ViewModels
 				return;
 			}
 
-			if (endDate < startDate)
+			if (endDate.Date < startDate.Date)
 			{
 				await DisplayAlert(TranslateCommon.GetString("AlertError"), TranslateCommon.GetString("LesserDate"), "OK", false);
 				endDate = DateTime.Now;
