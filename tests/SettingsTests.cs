@@ -11,6 +11,7 @@ using obsaTec.Models;
 using obsaTec.Models.Enums;
 using obsaTec.ViewModels;
 using obsaTec.Views;
+using obsaTec.Views.Components;
 using Xam.Forms.Labs.Mvvm;
 using Xamarin.Forms;
 using Xunit;
@@ -445,6 +446,21 @@ namespace Tests
                 Assert.Same(page, Phone.Shown);
                 await main.Navigation.PopToRootAsync();
                 Assert.Same(main, Phone.Shown);
+            }
+
+            // A tile of the input lists opens that input's details.
+            foreach (var list in new Func<Page>[]
+            {
+                () => ViewFactory.CreatePage<WiredInputsViewModel>((v, p) => Init(v, "SetDataForWiredInput", id)),
+                () => ViewFactory.CreatePage<UnwiredInputsViewModel>((v, p) => Init(v, "SetDataForWiredInput", id)),
+            })
+            {
+                await main.Navigation.PushAsync(list());
+                var tile = Descendants(Phone.Shown).OfType<TileView>().Last();
+                Tap(tile);
+                WaitUntil(() => Phone.Shown.BindingContext is WiredInputDetailsViewModel || Phone.Shown.BindingContext is UnwiredInputDetailsViewModel, "the input's details");
+                Assert.EndsWith(" № " + tile.Key, ((dynamic)Phone.Shown.BindingContext).InputNumber);
+                await main.Navigation.PopToRootAsync();
             }
         }
     }

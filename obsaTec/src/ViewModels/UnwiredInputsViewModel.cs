@@ -39,14 +39,14 @@ namespace obsaTec.ViewModels
         }
 
         /// <summary>
-        /// The tile Key must hold the sensor number as text, or Convert.ToInt32 throws. The sensor
-        /// found here is not passed on, and the details page opens with no input chosen.
+        /// The tile Key must hold the sensor number as text, or Convert.ToInt32 throws. The details
+        /// page opens on the sensor found here.
         /// </summary>
         public void TileTap(object sender, System.EventArgs e)
         {
             int numberOfSensor = System.Convert.ToInt32(((TileView)sender).Key);
             var sensor = Sensors.Find(obj => obj.Number == numberOfSensor);
-            Navigation.PushAsync<UnwiredInputDetailsViewModel>();
+            Navigation.PushAsync<UnwiredInputDetailsViewModel>((vm, page) => { vm.Init(sensor.Id); });
         }
     }
 }

@@ -54,7 +54,7 @@ namespace obsaTec.ViewModels
 
             var tempSensor = Sensors.Find(obj => obj.Number== numberOfSensor);
            
-                Navigation.PushAsync<WiredInputDetailsViewModel>();
+                Navigation.PushAsync<WiredInputDetailsViewModel>((vm, page) => { vm.Init(tempSensor.Id); });
           
         }
         #endregion
