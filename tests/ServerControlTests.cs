@@ -176,6 +176,15 @@ namespace Tests
             Assert.Equal("Input Input 2: IsOn", Answered(() => wired.OnOffCommand.Execute("1")));
             Assert.Equal(("NormState", 1), (StateShown(), Held(2, true)));
             Assert.Equal("Input Input 2: IsOn", LastEvent());
+            // Input 2 switched off and input 1 on at once: each screen takes its own input's answer.
+            var mark = Mark();
+            wired.OnOffCommand.Execute("0");
+            Back<MainPage>();
+            Tap(Tile((Page)Phone.Shown, "DeviceGrid", "WiredInput  1"));
+            WaitForPage<WiredInputPage>();
+            Vm<WiredInputViewModel>().OnOffCommand.Execute("1");
+            WaitUntil(() => LogSince(mark).Count(l => l.StartsWith("Toast: ")) == 2, "both answers");
+            Assert.Equal((SensorIsOn.On, SensorIsOn.Off), (Input(1, wired: true).IsOn, Input(2, wired: true).IsOn));
             Back<MainPage>();
 
             Tap(Tile(Open<MainPage>("mainPage"), "DeviceGrid", "UnwiredInput 3"));

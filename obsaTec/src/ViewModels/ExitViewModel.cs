@@ -145,7 +145,8 @@ namespace obsaTec.ViewModels
 
 		private void SocketHelper_MessagesReceived(object message)
 		{
-			if (message is SensorOnRes)
+			// A reply for another output, switched from another screen, is left to that screen.
+			if (message is SensorOnRes && (message as SensorOnRes).Number == State.Number)
 			{
 				State.IsOn = (message as SensorOnRes).IsOn;
 				SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;

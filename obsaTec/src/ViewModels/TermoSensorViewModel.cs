@@ -442,7 +442,8 @@ namespace obsaTec.ViewModels
         {
             // The state comes from the device's answer, not from the request, so the page shows
             // what the controller reports.
-            if (message is SensorOnRes)
+            // A reply for another sensor, switched from another screen, is left to that screen.
+            if (message is SensorOnRes && (message as SensorOnRes).Number == State.Number)
             {
                 State.IsOn = (message as SensorOnRes).IsOn;
                 SocketHelper.MessagesReceived -= SocketHelper_MessagesReceived;

@@ -251,7 +251,8 @@ namespace obsaTec.ViewModels
 
         private void SocketHelper_MessagesReceived(object message)
         {
-            if (message is SensorOnRes)
+            // A reply for another input, switched from another screen, is left to that screen.
+            if (message is SensorOnRes && ((SensorOnRes)message).Number == State.Number)
             {
                 // Unlike the details screen, the state here is set only from the device's reply.
                 State.IsOn = ((SensorOnRes)message).IsOn;

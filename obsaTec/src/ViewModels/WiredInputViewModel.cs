@@ -183,7 +183,8 @@ namespace obsaTec.ViewModels
 
         private void SocketHelper_MessagesReceived(object message)
         {
-            if (message is SensorOnRes)
+            // A reply for another input, switched from another screen, is left to that screen.
+            if (message is SensorOnRes && ((SensorOnRes) message).Number == State.Number)
             {
                 var res = (SensorOnRes) message;
                 // The screen takes the state the device reports, not the requested one.
