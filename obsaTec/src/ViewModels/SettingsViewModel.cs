@@ -587,7 +587,7 @@ namespace obsaTec.ViewModels
             get
             {
 
-                return selectedPhone.PhoneNumber;
+                return selectedPhone?.PhoneNumber;
             }
             set
             {
@@ -605,6 +605,9 @@ namespace obsaTec.ViewModels
         /// </summary>
         private async void ChangePhomeNumber()
         {
+            // A device with no stored phones has none to change.
+            if (SelectedPhone == null)
+                return;
             if (App.Instance.UseOnlySMS)
             {
                 if (!SmsHelper.CheckSim())
