@@ -515,7 +515,7 @@ namespace Core.Data
         /// </summary>
         public List<T> UpdateByCondition(string[] propertyNames, object[] propertyValues, string conditionPropertyName = "", object conditionPropertyValue = null)
         {
-            List<T> ResultList = new List<T>();
+            List<T> ResultList = null;
 
             string updateSql = "update " + Connection.Table<T>().Table.TableName + " set ";
             updateSql += string.Join(" = ?, ", propertyNames) + " = ? ";
@@ -534,7 +534,8 @@ namespace Core.Data
             {
                 try
                 {
-                    // An UPDATE yields no rows, so on success the returned list is empty.
+                    // An UPDATE yields no rows, so on success the returned list is empty; on failure
+                    // it stays null.
                     ResultList = Connection.Query<T>(updateSql, valList.ToArray());
                 }
                 catch (Exception ex)
@@ -555,7 +556,7 @@ namespace Core.Data
         /// </summary>
         public List<T> UpdateMultipleEntriesByCondition(string[] propertyNames, object[] propertyValues, string conditionPropertyName = "", long[] conditionPropertyValue = null)
         {
-            List<T> ResultList = new List<T>();
+            List<T> ResultList = null;
 
             string updateSql = "update " + Connection.Table<T>().Table.TableName + " set ";
             updateSql += string.Join(" = ?, ", propertyNames) + " = ? ";
